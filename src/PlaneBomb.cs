@@ -1,7 +1,6 @@
 using UnityEngine;
 //Photon-Network Namespace
 using ExitGames.Client.Photon;
-using Photon;
 
 public class PlaneBomb : MonoBehaviour {
     private Rigidbody rigid;

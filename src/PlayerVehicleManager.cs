@@ -1,6 +1,5 @@
 using CoverShooter;
 using DG.Tweening;
-using Photon;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

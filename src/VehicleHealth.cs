@@ -228,7 +228,7 @@ public class VehicleHealth : MonoBehaviour
 		}
 		if (viewID != 123456 && photonView.owner.ID == PhotonNetwork.player.ID)
 		{
-			ScoreHudManager.HudResult("damage", ScoreHud_Name, photonView.owner.NickName, amount, isHeadshot: false);
+			ScoreHudManager.HudResult("damage", ScoreHud_Name, photonView.owner.NickName, amount, isHeadshot: false, isDestroyed: false);
 		}
 		if ((int)currentHealth <= 0 && !isExploded)
 		{

@@ -1,0 +1,6 @@
+// Namespaces shared by every stand-in file.
+global using System;
+global using System.Collections.Generic;
+global using System.IO;
+global using System.Linq;
+global using System.Threading.Tasks;

@@ -1,0 +1,52 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    readonly string prefs = Path.GetTempFileName();
+
+    protected GameTest()
+    {
+        File.Delete(prefs);
+        PlayerPrefs.path = prefs;
+        Host.Reset();
+        GameSettings.SetKeys();
+    }
+
+    public virtual void Dispose() => File.Delete(prefs);
+
+    protected static GameObject Obj(string name) => Host.Find(name);
+    protected static bool Active(string name) => Host.Find(name) != null;
+    protected static void Do(string command) => Host.Command(command);
+}
+
+public sealed class DataServer : IDisposable
+{
+    public readonly string root = Directory.CreateTempSubdirectory("gamedata").FullName;
+    readonly Process process;
+
+    public DataServer()
+    {
+        var stand = Path.Combine(AppContext.BaseDirectory, "../../../../stubs/gamedata");
+        Directory.CreateDirectory(Path.Combine(root, "rf2"));
+        foreach (var f in Directory.GetFiles(Path.Combine(stand, "rf2"))) File.Copy(f, Path.Combine(root, "rf2", Path.GetFileName(f)));
+        process = Process.Start(new ProcessStartInfo("python3", $"\"{Path.Combine(stand, "server.py")}\" 0 \"{root}\"") { RedirectStandardOutput = true });
+        var port = process.StandardOutput.ReadLine().Split(' ')[^1];
+        Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+    }
+
+    public void Write(string file, string text) => File.WriteAllText(Path.Combine(root, "rf2", file), text);
+    public string Read(string file) => File.ReadAllText(Path.Combine(root, "rf2", file));
+
+    public void Dispose()
+    {
+        process.Kill();
+        Environment.SetEnvironmentVariable("http_proxy", null);
+        Directory.Delete(root, true);
+    }
+}
