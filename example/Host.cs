@@ -20,6 +20,7 @@ public static class Host
         Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         Application.openedURLs.Clear();
         Debug.lines.Clear();
+        UnityEngine.Advertisements.Advertisement.Reset();
         Scenes.Register();
     }
 

@@ -42,7 +42,7 @@ public class AdManager : MonoBehaviour
     }
 
    public void ShowFullScreenAd(){
-      
+      StartCoroutine("ShowAdWhenReady");
    }
 
    public void ShowRewardedAd(){
@@ -119,6 +119,7 @@ public class AdManager : MonoBehaviour
          yield return null;
 
       Advertisement.Show();
+      StartCoroutine("WaitForAd");
    }
 
    IEnumerator CheckAdAvailable(){

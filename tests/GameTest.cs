@@ -50,3 +50,10 @@ public sealed class DataServer : IDisposable
         Directory.Delete(root, true);
     }
 }
+
+public static class Scene
+{
+    public static string Name => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+    public static T Get<T>(string obj) => System.Linq.Enumerable.First(Engine.Live(), g => g.name == obj).GetComponent<T>();
+    public static string Text(string obj) => Get<UnityEngine.UI.Text>(obj).text;
+}

@@ -115,6 +115,14 @@ public class StartSceneTests : GameTest, IClassFixture<DataServer>
         Obj("CheaterManager").GetComponent<CheaterManager>().CheaterProcess();
         Assert.True(EncryptedPlayerPrefs.HasKey("isCheater"));
         Assert.True(Application.quitRequested);
+
+        EncryptedPlayerPrefs.DeleteKey("isCheater");
+        Host.Reset();
+        Host.Start(1);
+        Host.Wait(1f);
+        EncryptedPlayerPrefs.SetInt("isCheater", 1);
+        Host.Wait(2.05f);
+        Assert.True(Application.quitRequested);
     }
 
     [Fact]

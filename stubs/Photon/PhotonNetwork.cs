@@ -94,7 +94,7 @@ public static class PhotonNetwork
     public static CloudRegionCode region;
     public static bool connected, insideLobby, isMessageQueueRunning = true;
     static readonly Queue<Action> callbacks = new();
-    static bool ticking;
+    static readonly Action dispatch = Dispatch;
 
     public static bool isMasterClient => room != null && room.master == player;
     public static PhotonPlayer masterClient => room?.master;
@@ -105,7 +105,7 @@ public static class PhotonNetwork
 
     static void Post(string message, params object[] args)
     {
-        if (!ticking) { ticking = true; Engine.tickers.Add(Dispatch); }
+        if (!Engine.tickers.Contains(dispatch)) Engine.tickers.Add(dispatch);
         callbacks.Enqueue(() => Engine.Broadcast(message, args));
     }
     static void Dispatch()
@@ -117,8 +117,8 @@ public static class PhotonNetwork
     public static bool ConnectToRegion(CloudRegionCode code, string gameVersion)
     {
         if (connected) Leave();
-        region = code; connected = true; insideLobby = true;
-        Debug.Log("Photon: connected to " + code);
+        region = code;
+        callbacks.Enqueue(() => { connected = insideLobby = true; Debug.Log("Photon: connected to " + region); });
         Post("OnJoinedLobby");
         return true;
     }
@@ -254,6 +254,6 @@ public static class PhotonNetwork
     public static void Reset()
     {
         server.Clear(); callbacks.Clear(); room = null; connected = insideLobby = false; isMessageQueueRunning = true;
-        player = new PhotonPlayer(true, -1, ""); ticking = false; prefabs.Clear();
+        player = new PhotonPlayer(true, -1, ""); prefabs.Clear();
     }
 }

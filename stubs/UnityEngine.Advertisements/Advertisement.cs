@@ -40,6 +40,8 @@ namespace UnityEngine.Advertisements
             current = options;
         }
 
+        public static void Reset() { isInitialized = isShowing = false; shownCount = 0; current = null; }
+
         static void Tick()
         {
             if (!isShowing) return;
