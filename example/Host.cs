@@ -97,7 +97,7 @@ public static class Host
         foreach (var g in Engine.Live().Where(g => g.activeInHierarchy))
         {
             var parent = g.transform.parent;
-            if (parent != null && parent.parent == null && parent.gameObject.name == "Canvas") Console.WriteLine("screen " + g.name);
+            if (parent != null && parent.parent == null && parent.gameObject.name == "Canvas" && g.transform.childCount > 0) Console.WriteLine("screen " + g.name);
             var text = g.GetComponent<Text>();
             if (text != null && text.enabled && text.text != "") Console.WriteLine("  " + g.name + ": " + text.text);
             var field = g.GetComponent<InputField>();

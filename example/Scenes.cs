@@ -12,8 +12,9 @@ public static class Scenes
     {
         SceneManager.scenes[0] = ("Awake", AwakeScene);
         SceneManager.scenes[1] = ("Menu", MenuScene);
-        SceneManager.scenes[2] = ("Map1", () => { });
-        SceneManager.scenes[3] = ("Map2", () => { });
+        SceneManager.scenes[2] = ("Map1", () => Match.Scene(1));
+        SceneManager.scenes[3] = ("Map2", () => Match.Scene(2));
+        Match.Prefabs();
     }
 
     static void AwakeScene()
@@ -156,15 +157,16 @@ public static class Scenes
         stats.txt_nextLevel = Txt("txt_nextLevel", stats.gameObject);
         stats.txt_unitName = Txt("txt_unitName", stats.gameObject);
 
-        Leveling("LevelingManager", mm.mainScreen, canvas).isOnMenu = true;
+        Leveling(Obj("LevelingManager"), mm.mainScreen, canvas).isOnMenu = true;
     }
 
-    public static LevelingManager Leveling(string name, GameObject labels, GameObject canvas)
+    public static LevelingManager Leveling(GameObject host, GameObject labels, GameObject canvas)
     {
-        var lm = Add<LevelingManager>(name);
+        var lm = host.Add<LevelingManager>();
         lm.ranks = Enumerable.Range(0, 11).Select(i => new LevelingManager.Rank { name = "Rank " + i, icon = Sprite("rank" + i) }).ToList();
         lm.levels = Enumerable.Range(0, 51).Select(i => new LevelingManager.Level()).ToList();
         Engine.Call(lm, "CalculateLevelInfos");
+        lm.levels[0].rank = lm.ranks[0];
         lm.txt_MenuRank = Txt("txt_MenuRank", labels);
         lm.img_MenuRank = Img("img_MenuRank", labels);
         lm.txt_MenuLevel = Txt("txt_MenuLevel", labels);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -519,6 +520,12 @@ public class DeploymentManager : MonoBehaviour
 		planes[5].cost = GameSettings.plane_bomber_warsupply;
 
 		SetStars();
+
+		int red = PhotonNetwork.otherPlayers.Count(p => p.GetTeam() == PunTeams.Team.red);
+		int blue = PhotonNetwork.otherPlayers.Count(p => p.GetTeam() == PunTeams.Team.blue);
+		PunTeams.Team team = red < blue || red == blue && GameSettings.startAsAxis == 1 ? PunTeams.Team.red : PunTeams.Team.blue;
+		PhotonNetwork.player.SetTeam(team);
+		SetMyTeam(team);
 	}
 
 	/// <summary>

@@ -434,7 +434,7 @@ public class ScoreManager : MonoBehaviour
         redPoint = redTeamPoint;
         
         if (redPoint + 10 > GameSettings.roundWinPoint)
-            PhotonNetwork.Disconnect();
+            PhotonNetwork.room.IsOpen = false;
 
         float point = (float)redTeamPoint;
         Vector3 scale = redBG.localScale;
@@ -452,8 +452,8 @@ public class ScoreManager : MonoBehaviour
     {
         bluePoint = blueTeamPoint;
 
-        if (redPoint + 10 > GameSettings.roundWinPoint)
-            PhotonNetwork.Disconnect();
+        if (bluePoint + 10 > GameSettings.roundWinPoint)
+            PhotonNetwork.room.IsOpen = false;
 
         float point = (float)blueTeamPoint;
         Vector3 scale = blueBG.localScale;

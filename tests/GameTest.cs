@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -9,11 +11,15 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     readonly string prefs = Path.GetTempFileName();
+    static readonly (FieldInfo, object)[] statics = typeof(GameSettings).Assembly.GetTypes()
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToArray();
 
     protected GameTest()
     {
         File.Delete(prefs);
         PlayerPrefs.path = prefs;
+        foreach (var (field, value) in statics) field.SetValue(null, value);
         Host.Reset();
         GameSettings.SetKeys();
     }
@@ -54,6 +60,35 @@ public sealed class DataServer : IDisposable
 public static class Scene
 {
     public static string Name => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
-    public static T Get<T>(string obj) => System.Linq.Enumerable.First(Engine.Live(), g => g.name == obj).GetComponent<T>();
+    public static GameObject Find(string obj) => System.Linq.Enumerable.First(Engine.Live(), g => g.name == obj);
+    public static T Get<T>(string obj) => Find(obj).GetComponent<T>();
     public static string Text(string obj) => Get<UnityEngine.UI.Text>(obj).text;
+}
+
+public abstract class MatchTest : GameTest
+{
+    protected ScoreManager sm => Scene.Get<ScoreManager>("World");
+    protected DeploymentManager dm => Scene.Get<DeploymentManager>("World");
+    protected PhotonView world => Scene.Get<PhotonView>("World");
+
+    protected static Room StartMatch(int map = 1, bool master = true, params PunTeams.Team[] others)
+    {
+        PhotonNetwork.player.NickName = "Robert";
+        PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, GameSettings.GAME_VERSION);
+        Host.Frame();
+        var room = new Room { name = "Test", region = CloudRegionCode.eu, MaxPlayers = 14 };
+        room.CustomProperties["map"] = map;
+        for (int i = 0; i < others.Length; i++)
+        {
+            var p = new PhotonPlayer(false, 90 + i, "Other" + i);
+            p.SetTeam(others[i]);
+            room.players.Add(p);
+        }
+        if (!master) room.master = room.players[0];
+        PhotonNetwork.Rooms(CloudRegionCode.eu).Add(room);
+        PhotonNetwork.JoinRandomRoom();
+        Host.Frame();
+        Host.Start(map + 1);
+        return room;
+    }
 }

@@ -152,10 +152,9 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 var oc = c.transform.position - origin; var along = Vector3.Dot(oc, d);
                 var perp2 = oc.sqrMagnitude - along * along; var r2 = c.radius * c.radius;
-                if (perp2 > r2) continue;
+                if (perp2 > r2 || oc.sqrMagnitude <= r2) continue;
                 var t = along - Mathf.Sqrt(r2 - perp2);
-                if (t < 0) t = 0;
-                if (along < 0 && oc.magnitude > c.radius) continue;
+                if (t < 0) continue;
                 if (t > maxDistance || t >= best) continue;
                 best = t; hit = new RaycastHit { collider = c, point = origin + d * t, distance = t, normal = -d };
             }

@@ -213,10 +213,14 @@ namespace UnityEngine
         {
             for (var t = src.GetType(); t != null && t != typeof(Transform) && t != typeof(Component) && t != typeof(Object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (Serialized(f)) { var v = Remap(f.GetValue(src), map); if (v != Skip) f.SetValue(dst, v); }
+                    if (Serialized(f)) { var v = Remap(f.GetValue(src) ?? Empty(f.FieldType), map); if (v != Skip) f.SetValue(dst, v); }
         }
 
         static readonly object Skip = new();
+        static object Empty(Type t) =>
+            t.IsArray ? Array.CreateInstance(t.GetElementType(), 0)
+            : t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || !typeof(Object).IsAssignableFrom(t) && t.IsClass && t != typeof(string) && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null
+            ? Activator.CreateInstance(t) : null;
         static object Remap(object v, Dictionary<object, object> map)
         {
             if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;

@@ -157,6 +157,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
         Coroutine Run(IEnumerator e, string name)
         {
+            if (Application.quitRequested) return null;
             var c = new Coroutine { name = name };
             c.stack.Push(e);
             coroutines.Add(c);
