@@ -21,6 +21,7 @@ public static class Host
         Application.openedURLs.Clear();
         Debug.lines.Clear();
         UnityEngine.Advertisements.Advertisement.Reset();
+        PhotonStreaming.Reset();
         Scenes.Register();
     }
 

@@ -30,18 +30,18 @@ public static class Match
         });
         hudIcon = Engine.Prefab("HudIcon", g => g.Add<Image>());
         soldiers.Clear(); tanks.Clear(); planes.Clear();
+        Items.Prefabs();
         var classes = new[] { "Assault", "Medic", "Heavy", "Sniper" };
         foreach (var side in new[] { "Allied", "Axis" })
         {
             for (int i = 0; i < 4; i++)
             {
                 var name = side + classes[i];
-                soldiers[name] = SoldierPrefabs.Make(name, (SetupSoldierStats.SoldierType)i, side == "Axis", null, null, null);
+                soldiers[name] = SoldierPrefabs.Make(name, (SetupSoldierStats.SoldierType)i, side == "Axis", Items.grenade, Items.antiTankGrenade, Items.mine);
                 PhotonNetwork.prefabs["Soldiers/" + name] = soldiers[name];
             }
-            foreach (var t in new[] { "LightTank", "MediumTank", "HeavyTank" }) tanks[side + t] = Engine.Prefab(side + t);
-            foreach (var p in new[] { "Fighter", "FighterBomber", "Bomber" }) planes[side + p] = Engine.Prefab(side + p);
         }
+        Vehicles.Prefabs(tanks, planes);
     }
 
     static List<GameObject> Stars(GameObject parent, string name) => Enumerable.Range(1, 6).Select(i => Obj(name + "_star" + i, parent, false)).ToList();
@@ -251,5 +251,6 @@ public static class Match
         Set(hit, "s_metalHitClips", new List<AudioClip> { Clip("metal1"), Clip("metal2") });
 
         ad.btn_rewardedAd = Obj("btn_rewardedAd", buttons, false);
+        Vehicles.Scene(map, world, canvas);
     }
 }

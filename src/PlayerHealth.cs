@@ -262,7 +262,7 @@ public class PlayerHealth : MonoBehaviour
         if (pv.isMine)
         {
             // Death score
-            PhotonNetwork.player.AddScore(1, "death");
+            PhotonNetwork.player.AddScore(1, "deaths");
 
             int val = EncryptedPlayerPrefs.GetInt("rating");
             val -= 1;
@@ -290,7 +290,7 @@ public class PlayerHealth : MonoBehaviour
         {
             print("Suicide değil");
             // Death score
-            PhotonNetwork.player.AddScore(1, "death");
+            PhotonNetwork.player.AddScore(1, "deaths");
 
             int val = EncryptedPlayerPrefs.GetInt("rating");
             val -= 1;

@@ -31,7 +31,7 @@ public class Weapon
 }
 public class PlayerWeapons : MonoBehaviour
 {
-    private bool isPrimaryWeapon = true;
+    private bool isPrimaryWeapon = false;
     public bool isSniper;
     public List<Weapon> weapons;
     public Weapon selectedPrimaryWeapon;
