@@ -24,6 +24,16 @@ public class SoldierTests : MatchTest
         return go;
     }
 
+    GameObject Throw(string item, int soldier = 0)
+    {
+        StartMatch();
+        Deploy(soldier);
+        Host.Wait(1f);
+        Do("click Robert act_" + item);
+        Host.Wait(0.5f);
+        return Obj(item + "(Clone)");
+    }
+
     static int Id(GameObject go) => go.GetComponent<PhotonView>().viewID;
     static T Part<T>(GameObject go, string name) => go.GetComponentsInChildren<Transform>(true).First(t => t.name == name).GetComponent<T>();
 
@@ -136,13 +146,9 @@ public class SoldierTests : MatchTest
     [Fact]
     public void Grenade()
     {
-        StartMatch();
-        var me = Deploy();
+        var grenade = Throw("Grenade");
+        var me = Obj("Robert");
         var inv = me.GetComponent<PlayerInventory>();
-        Host.Wait(1f);
-        inv.act_Grenade();
-        Host.Wait(0.5f);
-        var grenade = Obj("Grenade(Clone)");
         grenade.transform.position = me.transform.position + Vector3.forward * 20;
         var ally = Remote("AlliedAssault", "Blue Force", grenade.transform.position + Vector3.left * 3);
         var foe = Remote("AxisAssault", "Red Force", grenade.transform.position + Vector3.right * 3);
@@ -160,8 +166,7 @@ public class SoldierTests : MatchTest
 
         Host.Wait(9f);
         inv.act_Grenade();
-        Host.Wait(0.5f);
-        Host.Wait(5f);
+        Host.Wait(5.5f);
         Assert.Null(Obj("Grenade(Clone)"));
         Assert.Equal(100 - GameSettings.grenade_damage, (int)foe.GetComponent<PlayerHealth>().currentHealth);
     }
@@ -169,12 +174,8 @@ public class SoldierTests : MatchTest
     [Fact]
     public void AntiTankGrenadeExplodesOnContact()
     {
-        StartMatch();
-        var me = Deploy();
-        Host.Wait(1f);
-        me.GetComponent<PlayerInventory>().act_AntiTankGrenade();
-        Host.Wait(0.5f);
-        var grenade = Obj("AntiTankGrenade(Clone)");
+        var grenade = Throw("AntiTankGrenade");
+        var me = Obj("Robert");
         var foe = Remote("AxisHeavy", "Red Force", grenade.transform.position + Vector3.right * 4);
         grenade.SendMessage("OnCollisionEnter", new Collision(null));
         Assert.Equal(100 - GameSettings.antiTank_damage, (int)foe.GetComponent<PlayerHealth>().currentHealth);
@@ -183,12 +184,8 @@ public class SoldierTests : MatchTest
     [Fact]
     public void Mine()
     {
-        StartMatch();
-        var me = Deploy();
-        Host.Wait(1f);
-        me.GetComponent<PlayerInventory>().act_Mine();
-        Host.Wait(0.5f);
-        var mine = Obj("Mine(Clone)");
+        var mine = Throw("Mine");
+        var me = Obj("Robert");
         Assert.True(mine.GetComponent<PhotonView>().isMine);
         var foe = Remote("AxisAssault", "Red Force", mine.transform.position + new Vector3(20, 0, 0));
         Host.Wait(2f);
@@ -203,12 +200,8 @@ public class SoldierTests : MatchTest
     [Fact]
     public void MineExplodesOnContactOnlyWhenArmed()
     {
-        StartMatch();
-        var me = Deploy();
-        Host.Wait(1f);
-        me.GetComponent<PlayerInventory>().act_Mine();
-        Host.Wait(0.5f);
-        var mine = Obj("Mine(Clone)");
+        var mine = Throw("Mine");
+        var me = Obj("Robert");
         mine.SendMessage("OnCollisionEnter", new Collision(null));
         Host.Frame();
         Assert.NotNull(Obj("Mine(Clone)"));
@@ -222,12 +215,8 @@ public class SoldierTests : MatchTest
     [Fact]
     public void MedipackAndAmmoPack()
     {
-        StartMatch();
-        var me = Deploy(1);
-        Host.Wait(1f);
-        me.GetComponent<PlayerInventory>().act_Medipack();
-        Host.Wait(0.5f);
-        var pack = Obj("Medipack(Clone)");
+        var pack = Throw("Medipack", 1);
+        var me = Obj("Robert");
         var base_ = pack.GetComponent<MedipackBase>();
         Assert.False(base_.rigid.isKinematic);
         Host.Wait(2f);
@@ -259,12 +248,8 @@ public class SoldierTests : MatchTest
     [Fact]
     public void AmmoPackRefillsEveryTenSeconds()
     {
-        StartMatch();
-        var me = Deploy(2);
-        Host.Wait(1f);
-        me.GetComponent<PlayerInventory>().act_Ammopack();
-        Host.Wait(0.5f);
-        var effect = Part<Collider>(Obj("Ammopack(Clone)"), "AmmopackEffect");
+        var effect = Part<Collider>(Throw("Ammopack", 2), "AmmopackEffect");
+        var me = Obj("Robert");
         var guns = me.GetComponentsInChildren<Gun>(true);
         foreach (var g in guns) g.BulletInventory = 0;
         Host.Wait(9f);
