@@ -80,10 +80,13 @@ public static class Host
             var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(x => x.Name == words[0] && x.GetParameters().Length == (words.Length > 1 ? 1 : 0));
             if (m == null) continue;
-            foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) h.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
-            object[] args = words.Length > 1 ? new[] { Arg(words[1], m.GetParameters()[0].ParameterType) } : null;
-            try { m.Invoke(c, args); }
+            try
+            {
+                foreach (var h in go.GetComponents<UnityEngine.EventSystems.IPointerClickHandler>()) h.OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+                m.Invoke(c, words.Length > 1 ? new[] { Arg(words[1], m.GetParameters()[0].ParameterType) } : null);
+            }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            catch (Exception e) { Debug.LogException(e); }
             return;
         }
         Console.WriteLine("no method " + rest + " on " + target);

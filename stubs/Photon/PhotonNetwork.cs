@@ -179,11 +179,12 @@ public static class PhotonNetwork
     public static GameObject Spawn(string path, Vector3 pos, Quaternion rot, PhotonPlayer owner)
     {
         if (!prefabs.TryGetValue(path, out var prefab)) { Debug.LogError("Photon: no prefab at " + path); return null; }
+        var used = UnityEngine.Object.FindObjectsOfType<PhotonView>().Select(v => v.viewID).ToHashSet();
         return Engine.Instantiate(prefab, pos, rot, go =>
         {
             foreach (var v in go.GetComponentsInChildren<PhotonView>(true))
             {
-                v.viewID = (owner?.ID ?? 0) * 1000 + (room == null ? 1 : room.nextView++);
+                do v.viewID = (owner?.ID ?? 0) * 1000 + (room == null ? 1 : room.nextView++); while (room != null && used.Contains(v.viewID));
                 v.ownerId = owner?.ID ?? 0;
                 v.instantiated = true;
                 v.prefabPath = path;

@@ -11,6 +11,8 @@ public class RTC_TankGunController : MonoBehaviour
 {
     public int damage;
     public float reloadTime;
+    public GameObject bullet;
+    public Transform barrelOut;
     public float hitCrosshairDuration = 1;
     public int hitCount;
     public float lastHitTime = float.NegativeInfinity;
