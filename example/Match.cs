@@ -232,7 +232,6 @@ public static class Match
         foreach (var s in new[] { "soldier", "plane", "tank", "turret" })
         {
             var slider = Add<Slider>(s + "Slider", options);
-            slider.maxValue = 100;
             Set(om, s + "Slider", slider);
             Set(om, "txt_" + s + "Value", Txt("txt_" + s + "Value", options));
         }

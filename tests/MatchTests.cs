@@ -25,8 +25,6 @@ public class MatchTests : MatchTest
     [Fact]
     public void WorldStartReopensTheRoomForTheMaster()
     {
-        var room = new Room { name = "Closed", region = CloudRegionCode.eu, open = false };
-        PhotonNetwork.Rooms(CloudRegionCode.eu).Add(room);
         PhotonNetwork.CreateRoom("Mine", new RoomOptions { IsOpen = false }, TypedLobby.Default);
         Host.Start(2);
         Assert.True(PhotonNetwork.room.IsOpen);

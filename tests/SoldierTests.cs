@@ -19,7 +19,7 @@ public class SoldierTests : MatchTest
     {
         enemy ??= PhotonNetwork.AddRemotePlayer("Enemy");
         var go = PhotonNetwork.Spawn("Soldiers/" + prefab, at, Quaternion.identity, enemy);
-        PhotonNetwork.Execute(go.GetComponent<PhotonView>(), "SetTeamMesh", new object[] { team, "Enemy" }, enemy);
+        PhotonNetwork.Execute(go.GetComponent<PhotonView>(), "SetTeamMesh", team, "Enemy");
         Host.Frame();
         return go;
     }
@@ -45,7 +45,7 @@ public class SoldierTests : MatchTest
         var foe = Remote("AxisAssault", "Red Force", me.transform.position + new Vector3(0, 0, 10));
         var health = me.GetComponent<PlayerHealth>();
 
-        PhotonNetwork.Execute(health.pv, "TakeDamage", new object[] { 40, Id(foe), false }, enemy);
+        PhotonNetwork.Execute(health.pv, "TakeDamage", 40, Id(foe), false);
         Assert.Equal(60, (int)health.currentHealth);
         Assert.Equal("60", health.txt_Health.text);
         Assert.Equal(0.6f, health.myHealthBar.localScale.x, 3);
@@ -65,7 +65,7 @@ public class SoldierTests : MatchTest
         Assert.Equal("ROBERT  +" + GameSettings.score_StandartSoldier / 3, Scene.Text("txt_killedPlayer"));
         Assert.Contains(enemy.received, s => s.method == "AddNotification" && (string)s.args[1] == "Robert" && (string)s.args[3] == "Enemy");
 
-        PhotonNetwork.Execute(health.pv, "TakeDamage", new object[] { 100, Id(foe), false }, enemy);
+        PhotonNetwork.Execute(health.pv, "TakeDamage", 100, Id(foe), false);
         Assert.True(health.isDead);
         Assert.Equal(1, PhotonNetwork.player.GetScore("deaths"));
         Assert.Equal(1500, EncryptedPlayerPrefs.GetInt("rating"));
@@ -231,7 +231,7 @@ public class SoldierTests : MatchTest
         var effect = Part<Collider>(pack, "MedipackEffect");
         var health = me.GetComponent<PlayerHealth>();
         health.pv.RPC("SyncHealth", PhotonTargets.All, 50);
-        PhotonNetwork.Execute(health.pv, "TakeDamage", new object[] { 10, 1, false }, enemy ?? PhotonNetwork.player);
+        PhotonNetwork.Execute(health.pv, "TakeDamage", 10, 1, false);
         for (int i = 0; i < 60; i++) { me.SendMessage("OnTriggerStay", effect); Host.Frame(); }
         Host.Wait(1f);
         Assert.Equal(40, (int)health.currentHealth);
@@ -288,16 +288,16 @@ public class SoldierTests : MatchTest
 
         var foe = Remote("AxisAssault", "Red Force", new Vector3(50, 0, 50));
         var view = foe.GetComponent<PhotonView>();
-        PhotonNetwork.Execute(view, "ShowWeaponOthers", new object[] { 1 }, enemy);
+        PhotonNetwork.Execute(view, "ShowWeaponOthers", 1);
         Assert.True(Part<Transform>(foe, "Pistol_Fake").gameObject.activeSelf);
         Assert.False(Part<Transform>(foe, "Rifle_Fake").gameObject.activeSelf);
         var gun = foe.GetComponent<GunNetworking>();
         Assert.Equal("Pistol", gun.currentWeapon.name);
-        PhotonStreaming.Read(view, enemy, false, Vector3.zero, false, true);
+        PhotonStreaming.Read(view, false, Vector3.zero, false, true);
         Host.Wait(1.2f);
         Assert.True(gun.weaponAudioSource.played.Count > 0);
         Assert.True(gun.currentWeapon.muzzle.playCount > 0);
-        PhotonNetwork.Execute(view, "Reload", new object[0], enemy);
+        PhotonNetwork.Execute(view, "Reload");
         Assert.Equal("Pistol_reload", gun.weaponAudioSource.played.Last().name);
     }
 
@@ -331,7 +331,7 @@ public class SoldierTests : MatchTest
         Assert.True(foe.GetComponent<IKHandler>().enabled);
         Assert.False(foe.GetComponent<CharacterMotor>().enabled);
         Assert.Equal("Enemy", foe.name);
-        PhotonStreaming.Read(foe.GetComponent<PhotonView>(), enemy, true, new Vector3(60, 1, 60), false, false);
+        PhotonStreaming.Read(foe.GetComponent<PhotonView>(), true, new Vector3(60, 1, 60), false, false);
         Assert.True(foe.GetComponent<PlayerNetwork>().isAiming);
 
         me.GetComponent<PhotonView>().RPC("OpenParachute", PhotonTargets.All);

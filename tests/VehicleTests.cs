@@ -21,7 +21,7 @@ public class VehicleTests : MatchTest
     static GameObject Child(GameObject g, string child) => Part<Transform>(g, child).gameObject;
     static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();
     static GameObject Clone(string name) => Engine.Live().Last(g => g.name == name + "(Clone)");
-    static void From(PhotonPlayer p, GameObject g, string method, params object[] args) => PhotonNetwork.Execute(View(g), method, args, p);
+    static void From(PhotonPlayer p, GameObject g, string method, params object[] args) => PhotonNetwork.Execute(View(g), method, args);
 
     static Room Start(params PunTeams.Team[] others)
     {
@@ -188,7 +188,7 @@ public class VehicleTests : MatchTest
         Assert.Equal(0.8f, (float)late.received.Last(m => m.method == "OnPhotonSerializeView" && m.viewID == View(tank).viewID).args[0]);
         var wall = Obj("Wall0").transform.position;
         var other = EnemyIn("Tanks/AxisHeavyTank", wall + new Vector3(4, 0, 0));
-        PhotonStreaming.Read(View(other), enemy, 0.6f, 1.2f, 0.25f, 0.5f);
+        PhotonStreaming.Read(View(other), 0.6f, 1.2f, 0.25f, 0.5f);
         Assert.Equal(0.6f, other.GetComponent<TankNetwork>().runningSound.volume);
         Assert.Equal(0.25f, other.GetComponent<TankNetwork>().trailR.material.mainTextureOffset.x);
 
@@ -225,7 +225,8 @@ public class VehicleTests : MatchTest
         Input.SetAxis("Mouse Y", 200);
         Input.SetAxis("Mouse X", 1);
         Host.Wait(0.2f);
-        Input.axes.Clear();
+        Input.SetAxis("Mouse Y", 0);
+        Input.SetAxis("Mouse X", 0);
         Assert.Equal(55f, Child(turret, "GunVertical").transform.localEulerAngles.x, 2);
         Assert.Equal(40 * 0.5f * 0.2f, Child(turret, "GunHorizontal").transform.localEulerAngles.z, 2);
 

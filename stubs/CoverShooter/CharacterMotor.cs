@@ -10,14 +10,9 @@ namespace CoverShooter
         public WeaponDescription Weapon;
         public bool IsEquipped;
         public Vector3 AimTarget, BodyTarget;
-        public float BodyTargetSpeed;
         public bool PossibleImmediateTurn;
 
-        public void SetBodyTarget(Vector3 target, float speed)
-        {
-            BodyTarget = target;
-            BodyTargetSpeed = speed;
-        }
+        public void SetBodyTarget(Vector3 target, float speed) => BodyTarget = target;
 
         public void SetAimTarget(Vector3 target) => AimTarget = target;
 

@@ -13,7 +13,6 @@ namespace DG.Tweening
 
         public bool isPlaying => tween != null && tween.isPlaying;
         public bool isForward => tween == null || tween.isForward;
-        public float elapsed => tween?.elapsed ?? 0;
 
         public void DOPlay()
         {

@@ -35,7 +35,6 @@ public class PhotonPlayer
     public readonly Hashtable CustomProperties = new();
     public readonly List<Sent> received = new();
     public PhotonPlayer(bool local, int id, string name) { IsLocal = local; ID = id; NickName = name; }
-    public bool IsMasterClient => PhotonNetwork.room?.master == this;
     public override string ToString() => "#" + ID + " " + NickName;
 }
 
@@ -66,12 +65,7 @@ public class Room
     public int PlayerCount => players.Count;
 }
 
-public class PhotonMessageInfo
-{
-    public PhotonPlayer sender;
-    public PhotonView photonView;
-    public double timestamp;
-}
+public class PhotonMessageInfo { }
 
 public class PhotonStream
 {
@@ -82,7 +76,6 @@ public class PhotonStream
     public PhotonStream(bool write, List<object> data) { isWriting = write; this.data = data; }
     public void SendNext(object o) => data.Add(o);
     public object ReceiveNext() => data[read++];
-    public int Count => data.Count;
 }
 
 public static class PhotonNetwork
@@ -92,7 +85,7 @@ public static class PhotonNetwork
     public static PhotonPlayer player = new(true, -1, "");
     public static Room room;
     public static CloudRegionCode region;
-    public static bool connected, insideLobby, isMessageQueueRunning = true;
+    public static bool connected, isMessageQueueRunning = true;
     static readonly Queue<Action> callbacks = new();
     static readonly Action dispatch = Dispatch;
 
@@ -118,7 +111,7 @@ public static class PhotonNetwork
     {
         if (connected) Leave();
         region = code;
-        callbacks.Enqueue(() => { connected = insideLobby = true; Debug.Log("Photon: connected to " + region); });
+        callbacks.Enqueue(() => { connected = true; Debug.Log("Photon: connected to " + region); });
         Post("OnJoinedLobby");
         return true;
     }
@@ -132,7 +125,7 @@ public static class PhotonNetwork
     {
         if (!connected) return;
         Leave();
-        connected = false; insideLobby = false;
+        connected = false;
         Debug.Log("Photon: disconnected");
         Post("OnDisconnectedFromPhoton");
     }
@@ -169,7 +162,6 @@ public static class PhotonNetwork
         r.players.Add(player);
         r.master ??= player;
         room = r;
-        insideLobby = false;
         Debug.Log("Photon: joined room " + r.name);
         Post("OnJoinedRoom");
     }
@@ -214,10 +206,10 @@ public static class PhotonNetwork
                 break;
             default: local = false; break;
         }
-        if (local) Execute(view, method, args, player);
+        if (local) Execute(view, method, args);
     }
 
-    public static void Execute(PhotonView view, string method, object[] args, PhotonPlayer sender)
+    public static void Execute(PhotonView view, string method, params object[] args)
     {
         bool found = false;
         foreach (var b in view.GetComponents<UnityEngine.MonoBehaviour>())
@@ -226,17 +218,14 @@ public static class PhotonNetwork
                 .FirstOrDefault(x => x.Name == method && x.IsDefined(typeof(PunRPC), true) && Fits(x, args));
             if (m == null) continue;
             found = true;
-            var ps = m.GetParameters();
-            var call = ps.Length == args.Length + 1 ? args.Append(new PhotonMessageInfo { sender = sender, photonView = view, timestamp = Time.time }).ToArray() : args;
-            try { m.Invoke(b, call); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            try { m.Invoke(b, args); } catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
         if (!found) Debug.LogError("PhotonView with ID " + view.viewID + " has no method \"" + method + "\" marked with the [PunRPC]");
     }
     static bool Fits(MethodInfo m, object[] args)
     {
         var ps = m.GetParameters();
-        int n = ps.Length > 0 && ps[^1].ParameterType == typeof(PhotonMessageInfo) ? ps.Length - 1 : ps.Length;
-        return n == args.Length && ps.Take(n).Zip(args).All(z => z.Second == null ? !z.First.ParameterType.IsValueType : z.First.ParameterType.IsInstanceOfType(z.Second));
+        return ps.Length == args.Length && ps.Zip(args).All(z => z.Second == null ? !z.First.ParameterType.IsValueType : z.First.ParameterType.IsInstanceOfType(z.Second));
     }
 
     public static PhotonPlayer AddRemotePlayer(string name)
@@ -254,7 +243,7 @@ public static class PhotonNetwork
     }
     public static void Reset()
     {
-        server.Clear(); callbacks.Clear(); room = null; connected = insideLobby = false; isMessageQueueRunning = true;
+        server.Clear(); callbacks.Clear(); room = null; connected = false; isMessageQueueRunning = true;
         player = new PhotonPlayer(true, -1, ""); prefabs.Clear();
     }
 }

@@ -15,14 +15,14 @@ public static class PhotonStreaming
     {
         var data = new List<object>();
         var stream = new PhotonStream(true, data);
-        foreach (var b in Observers(v)) Engine.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = PhotonNetwork.player, photonView = v, timestamp = Time.time });
+        foreach (var b in Observers(v)) Engine.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
         return data.ToArray();
     }
 
-    public static void Read(PhotonView v, PhotonPlayer sender, params object[] values)
+    public static void Read(PhotonView v, params object[] values)
     {
         var stream = new PhotonStream(false, values.ToList());
-        foreach (var b in Observers(v)) Engine.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = sender, photonView = v, timestamp = Time.time });
+        foreach (var b in Observers(v)) Engine.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
     }
 
     static void Tick()

@@ -11,19 +11,13 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         public static float adLength = 1;
-        public static string gameId;
-        public static bool testMode, isInitialized, isShowing;
+        public static bool isInitialized, isShowing;
         public static int shownCount;
         static float playedFor;
         static ShowOptions current;
         static readonly Action tick = Tick;
 
-        public static void Initialize(string gameId, bool testMode)
-        {
-            Advertisement.gameId = gameId;
-            Advertisement.testMode = testMode;
-            isInitialized = true;
-        }
+        public static void Initialize(string gameId, bool testMode) => isInitialized = true;
 
         public static bool IsReady() => isInitialized && !isShowing;
         public static bool IsReady(string placementId) => IsReady();

@@ -2,10 +2,8 @@
 namespace UnityEngine.UI
 {
     public class Graphic : Behaviour { public Color color = Color.white; }
-    public class Text : Graphic { public string text = ""; public int fontSize = 14; }
+    public class Text : Graphic { public string text = ""; }
     public class Image : Graphic { public Sprite sprite; public float fillAmount = 1; }
-    public class RawImage : Graphic { public Texture texture; }
-    public class Button : Behaviour { public bool interactable = true; }
     public class InputField : Behaviour
     {
         string value = "";
@@ -13,8 +11,8 @@ namespace UnityEngine.UI
         public string text { get => value; set { this.value = value ?? ""; } }
         public void Type(string s) { text = s; onValueChanged?.Invoke(s); }
     }
-    public class Slider : Behaviour { public float value, minValue, maxValue = 1; }
-    public class ScrollRect : Behaviour { public float verticalNormalizedPosition = 1, horizontalNormalizedPosition; public RectTransform content; }
+    public class Slider : Behaviour { public float value; }
+    public class ScrollRect : Behaviour { public float horizontalNormalizedPosition; }
 }
 
 namespace UnityEngine.EventSystems

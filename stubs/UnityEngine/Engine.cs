@@ -9,7 +9,6 @@ namespace UnityEngine
         public static List<GameObject> roots = new();
         internal static List<Object> destroyQueue = new();
         public static bool loading, buildingPrefab;
-        public static float fixedStep = 0.02f;
         public static readonly List<Action> tickers = new();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new();
 
@@ -74,38 +73,20 @@ namespace UnityEngine
             foreach (var g in Live().Where(g => g.activeInHierarchy).ToArray()) Send(g, name, args);
         }
 
-        internal static IEnumerator Delayed(MonoBehaviour b, string method, float t)
-        {
-            yield return new WaitForSeconds(t);
-            Call(b, method);
-        }
-
         internal static void Advance(MonoBehaviour b, Coroutine c)
         {
             while (!c.done)
             {
                 if (c.wait is WaitForSeconds w && Time.time < w.until) return;
-                if (c.wait is Coroutine inner && !inner.done) return;
                 if (c.wait is WWW www) www.Wait();
-                if (c.wait is YieldInstruction y && !y.ready) return;
                 c.wait = null;
-                var e = c.stack.Peek();
                 bool more;
-                try { more = e.MoveNext(); }
-                catch (Exception ex) { Debug.LogException(ex); more = false; c.stack.Clear(); }
-                if (!more)
-                {
-                    if (c.stack.Count > 0) c.stack.Pop();
-                    if (c.stack.Count == 0) { c.done = true; b.coroutines.Remove(c); }
-                    continue;
-                }
-                var cur = e.Current;
-                if (cur is IEnumerator nested) { c.stack.Push(nested); continue; }
-                if (cur is WaitForSeconds ws) ws.until = Time.time + ws.seconds;
-                c.wait = cur;
-                if (cur == null || cur is WaitForSeconds || cur is Coroutine || cur is YieldInstruction) return;
-                if (cur is WWW) continue;
-                return;
+                try { more = c.routine.MoveNext(); }
+                catch (Exception ex) { Debug.LogException(ex); more = false; }
+                if (!more) { c.done = true; b.coroutines.Remove(c); return; }
+                if (c.routine.Current is WaitForSeconds ws) ws.until = Time.time + ws.seconds;
+                c.wait = c.routine.Current;
+                if (!(c.wait is WWW)) return;
             }
         }
 
@@ -148,14 +129,14 @@ namespace UnityEngine
 
         public static void LoadScene(Action build)
         {
-            foreach (var r in roots.ToArray()) if (!r.keep) DestroyNow(r);
+            foreach (var r in roots.ToArray()) DestroyNow(r);
             destroyQueue.Clear();
             loading = true;
             try { build(); } finally { loading = false; }
             foreach (var r in roots.ToArray()) Wake(r);
         }
 
-        public static GameObject Instantiate(GameObject original, Vector3 pos, Quaternion rot, Action<GameObject> beforeAwake) => Cloner.Clone(original, pos, rot, null, beforeAwake);
+        public static GameObject Instantiate(GameObject original, Vector3 pos, Quaternion rot, Action<GameObject> beforeAwake) => Cloner.Clone(original, pos, rot, beforeAwake);
 
         public static void Reset()
         {
@@ -166,7 +147,7 @@ namespace UnityEngine
 
     static class Cloner
     {
-        public static T Clone<T>(T original, Vector3? pos, Quaternion? rot, Transform parent, Action<GameObject> beforeAwake = null) where T : Object
+        public static T Clone<T>(T original, Vector3? pos, Quaternion? rot, Action<GameObject> beforeAwake = null) where T : Object
         {
             var srcGo = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -180,9 +161,9 @@ namespace UnityEngine
             finally { Engine.buildingPrefab = was; }
             copy.name = srcGo.name + "(Clone)";
             var t = copy.transform;
-            if (parent != null) t.SetParent(parent, pos == null); else Engine.roots.Add(copy);
-            if (pos != null) { t.position = pos.Value; t.rotation = rot.Value; }
-            else if (parent == null) { t.localPosition = srcGo.transform.position; t.localRotation = srcGo.transform.rotation; }
+            Engine.roots.Add(copy);
+            t.localPosition = pos ?? srcGo.transform.position;
+            t.localRotation = rot ?? srcGo.transform.rotation;
             beforeAwake?.Invoke(copy);
             Engine.Wake(copy);
             return original is GameObject ? (T)(object)copy : (T)map[original];
@@ -194,7 +175,6 @@ namespace UnityEngine
             var go = new GameObject(src.gameObject.name, tr, false) { tag = src.gameObject.tag, layer = src.gameObject.layer, activeSelf_ = src.gameObject.activeSelf_ };
             map[src.gameObject] = go; map[src] = tr;
             tr.localPosition = src.localPosition; tr.localRotation = src.localRotation; tr.localScale = src.localScale;
-            if (src is RectTransform rs) { var rt = (RectTransform)tr; rt.sizeDelta = rs.sizeDelta; rt.anchoredPosition = rs.anchoredPosition; }
             if (parent != null) { tr.parent_ = parent; parent.children.Add(tr); }
             foreach (var c in src.gameObject.components)
             {

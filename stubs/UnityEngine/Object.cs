@@ -17,12 +17,9 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object u ? this == u : o is null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
-        public int GetInstanceID() => base.GetHashCode();
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, null, null, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, position, rotation, parent);
+        public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, position, rotation);
 
         public static void Destroy(Object obj, float t = 0)
         {
@@ -30,9 +27,6 @@ namespace UnityEngine
             obj.destroyAt = Time.time + t;
             Engine.destroyQueue.Add(obj);
         }
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { var go = obj as GameObject ?? (obj as Component)?.gameObject; if (go != null) go.transform.root.gameObject.keep = true; }
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live().SelectMany(g => g.components.OfType<T>()).ToArray();
     }
 
@@ -40,7 +34,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new();
         internal bool activeSelf_ = true;
-        internal bool keep;
         internal bool isAsset;
         public string tag = "Untagged";
         public int layer;
@@ -73,7 +66,6 @@ namespace UnityEngine
             if (value) Engine.Wake(this);
             else Engine.StopCoroutinesBelow(this);
         }
-        public bool CompareTag(string t) => tag == t;
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
@@ -84,7 +76,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault(c => !(c as Object).destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -106,10 +97,6 @@ namespace UnityEngine
         }
         public void SendMessage(string method, object arg = null) => Engine.Send(this, method, arg == null ? Array.Empty<object>() : new[] { arg });
 
-        public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        public static GameObject FindWithTag(string tag) => Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
 
     public class Component : Object
@@ -118,9 +105,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public new string name { get => gameObject.name; set => gameObject.name = value; }
-        public bool CompareTag(string t) => gameObject.tag == t;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type t) => gameObject.GetComponent(t);
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -137,7 +122,7 @@ namespace UnityEngine
     public class Coroutine
     {
         internal string name;
-        internal Stack<IEnumerator> stack = new();
+        internal IEnumerator routine;
         internal object wait;
         internal bool done;
     }
@@ -151,23 +136,14 @@ namespace UnityEngine
         {
             var m = Engine.FindMethod(GetType(), method, arg == null ? 0 : 1);
             if (m == null) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
-            var e = (IEnumerator)m.Invoke(this, arg == null ? null : new[] { arg });
-            return Run(e, method);
-        }
-        public Coroutine StartCoroutine(IEnumerator routine) => Run(routine, null);
-        Coroutine Run(IEnumerator e, string name)
-        {
             if (Application.quitRequested) return null;
-            var c = new Coroutine { name = name };
-            c.stack.Push(e);
+            var c = new Coroutine { name = method, routine = (IEnumerator)m.Invoke(this, arg == null ? null : new[] { arg }) };
             coroutines.Add(c);
             Engine.Advance(this, c);
             return c;
         }
         public void StopCoroutine(string method) { foreach (var c in coroutines.Where(c => c.name == method)) c.done = true; coroutines.RemoveAll(c => c.done); }
-        public void StopCoroutine(Coroutine c) { if (c != null) { c.done = true; coroutines.Remove(c); } }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
-        public void Invoke(string method, float time) => StartCoroutine(Engine.Delayed(this, method, time));
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -198,7 +174,7 @@ namespace UnityEngine
         public Vector3 lossyScale => parent_ == null ? localScale : Vector3.Scale(parent_.lossyScale, localScale);
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
 
@@ -209,7 +185,6 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -222,9 +197,6 @@ namespace UnityEngine
             if (gameObject.isLive && gameObject.activeInHierarchy) Engine.Wake(gameObject);
         }
         public void SetSiblingIndex(int i) { var l = parent_?.children; if (l == null) return; l.Remove(this); l.Insert(Math.Clamp(i, 0, l.Count), this); }
-        public int GetSiblingIndex() => parent_?.children.IndexOf(this) ?? 0;
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public Transform Find(string path)
         {
             var t = this;
@@ -236,19 +208,10 @@ namespace UnityEngine
             var q = Quaternion.Euler(euler);
             if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis * angle);
         public void Translate(Vector3 v, Space space = Space.Self) => position += space == Space.Self ? TransformDirection(v) : v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void LookAt(Transform target) => LookAt(target.position);
         public void LookAt(Vector3 p) { var d = p - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
-        public bool IsChildOf(Transform t) { for (var x = this; x != null; x = x.parent_) if (x == t) return true; return false; }
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
-        public Vector2 anchorMin, anchorMax, pivot;
-    }
+    public class RectTransform : Transform { }
 }

@@ -5,35 +5,26 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, unscaledDeltaTime, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
-        public static float timeScale = 1, fixedDeltaTime = 0.02f;
+        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
+        public static float timeScale = 1;
         public static int frameCount;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; deltaTime = dt * timeScale;
-            time += deltaTime; timeSinceLevelLoad += deltaTime; unscaledTime += dt; realtimeSinceStartup += dt; frameCount++;
+            time += deltaTime; realtimeSinceStartup += dt; frameCount++;
         }
-        internal static void Reset() { time = deltaTime = unscaledDeltaTime = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; frameCount = 0; }
     }
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> down = new(), held = new(), up = new();
-        public static readonly Dictionary<string, float> axes = new();
-        public static Vector3 mousePosition;
-        public static int touchCount;
-        public static void PressKey(KeyCode k) { down.Add(k); held.Add(k); }
-        public static void ReleaseKey(KeyCode k) { held.Remove(k); up.Add(k); }
+        static readonly HashSet<KeyCode> down = new();
+        static readonly Dictionary<string, float> axes = new();
+        public static void PressKey(KeyCode k) => down.Add(k);
         public static void SetAxis(string name, float v) => axes[name] = v;
-        internal static void EndFrame() { foreach (var k in down) if (!up.Contains(k)) up.Add(k); down.Clear(); held.ExceptWith(up); up.Clear(); }
+        internal static void EndFrame() => down.Clear();
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-        public static bool GetKey(KeyCode k) => held.Contains(k);
-        public static bool GetKeyUp(KeyCode k) => up.Contains(k);
-        public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-        public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
         public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
-        public static float GetAxisRaw(string name) => GetAxis(name);
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -47,7 +38,6 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static bool quitRequested;
         public static readonly List<string> openedURLs = new();
-        public static bool isPlaying => true;
         public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
         public static void Quit()
         {
@@ -62,11 +52,8 @@ namespace UnityEngine
     {
         public static readonly List<string> lines = new();
         public static void Log(object m) { var s = m?.ToString() ?? "Null"; lines.Add(s); Console.WriteLine(s); }
-        public static void LogWarning(object m) => Log(m);
         public static void LogError(object m) => Log("Error: " + m);
         public static void LogException(Exception e) => Log("Exception: " + e);
-        public static void DrawRay(Vector3 a, Vector3 b, Color c = default) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c = default) { }
     }
 
     public static class PlayerPrefs
@@ -89,92 +76,72 @@ namespace UnityEngine
         static void Set(string k, string v) { Data[k] = v; Save(); }
         public static bool HasKey(string k) => Data.ContainsKey(k);
         public static void DeleteKey(string k) { Data.Remove(k); Save(); }
-        public static void DeleteAll() { Data.Clear(); Save(); }
         public static void SetInt(string k, int v) => Set(k, v.ToString());
-        public static void SetFloat(string k, float v) => Set(k, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         public static void SetString(string k, string v) => Set(k, v ?? "");
         public static int GetInt(string k, int d = 0) => Data.TryGetValue(k, out var v) && int.TryParse(v, out var i) ? i : d;
-        public static float GetFloat(string k, float d = 0) => Data.TryGetValue(k, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : d;
         public static string GetString(string k, string d = "") => Data.TryGetValue(k, out var v) ? v : d;
     }
 
-    public class YieldInstruction { internal virtual bool ready => true; }
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds, until;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public class WaitForEndOfFrame : YieldInstruction { }
 
     public class WWW : IDisposable
     {
         static readonly Dictionary<string, HttpClient> clients = new();
         readonly Task<string> task;
-        public string url;
         public WWW(string url)
         {
-            this.url = url;
             var proxy = Environment.GetEnvironmentVariable("http_proxy") ?? "";
             if (!clients.TryGetValue(proxy, out var client))
                 clients[proxy] = client = new HttpClient(new HttpClientHandler { Proxy = proxy == "" ? null : new System.Net.WebProxy(proxy), UseProxy = proxy != "" }) { Timeout = TimeSpan.FromSeconds(10) };
             task = client.GetStringAsync(url);
         }
         internal void Wait() { try { task.Wait(); } catch { } }
-        public bool isDone => task.IsCompleted;
         public string text { get { Wait(); return task.IsCompletedSuccessfully ? task.Result : ""; } }
-        public string error { get { Wait(); return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
         public void Dispose() { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
 
-    public static class Screen { public static int width = 1920, height = 1080; }
     public static class QualitySettings
     {
         public static int level;
-        public static string[] names = { "Very Low", "Low", "Medium", "High", "Very High", "Ultra" };
         public static void SetQualityLevel(int l, bool applyExpensive = true) => level = l;
         public static int GetQualityLevel() => level;
     }
     public enum CursorLockMode { None, Locked, Confined }
-    public static class Cursor { public static bool visible = true; public static CursorLockMode lockState; }
+    public static class Cursor { public static CursorLockMode lockState; }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene { public string name; public int buildIndex; }
-    public class AsyncOperation : YieldInstruction { public bool isDone; public float progress; public bool allowSceneActivation = true; internal override bool ready => isDone; }
+    public struct Scene { public string name; }
+    public class AsyncOperation { }
     public static class SceneManager
     {
         public static readonly Dictionary<int, (string name, Action build)> scenes = new();
         static int current = -1, pending = -1;
-        static AsyncOperation op;
-        public static Scene GetActiveScene() => new Scene { name = scenes.TryGetValue(current, out var s) ? s.name : "", buildIndex = current };
-        public static void LoadScene(int index) { pending = index; op = null; }
-        public static void LoadScene(string name) => LoadScene(scenes.First(s => s.Value.name == name).Key);
-        public static AsyncOperation LoadSceneAsync(int index) { LoadScene(index); return op = new AsyncOperation(); }
+        public static Scene GetActiveScene() => new Scene { name = scenes.TryGetValue(current, out var s) ? s.name : "" };
+        public static void LoadScene(int index) => pending = index;
+        public static AsyncOperation LoadSceneAsync(int index) { LoadScene(index); return new AsyncOperation(); }
         public static void Load(int index)
         {
             current = index;
             Debug.Log("Loaded scene " + index + " " + scenes[index].name);
-            Time.timeSinceLevelLoad = 0;
             Engine.LoadScene(scenes[index].build);
         }
         internal static void LoadPending()
         {
             if (pending < 0) return;
-            var i = pending; var o = op; pending = -1;
+            var i = pending; pending = -1;
             Load(i);
-            if (o != null) { o.isDone = true; o.progress = 1; }
         }
     }
 }
