@@ -33,6 +33,11 @@ public static class Host
 
     public static void Frame() => Engine.Step(FrameTime);
 
+    static void Ready()
+    {
+        for (int i = 0; i < 10 && (Engine.Starting() || SceneManager.loadPending || PhotonNetwork.callbacksPending); i++) Frame();
+    }
+
     public static void Wait(float seconds)
     {
         for (float t = 0; t < seconds - 1e-4f && !Application.quitRequested; t += FrameTime) Frame();
@@ -54,13 +59,20 @@ public static class Host
             case "quit": return false;
             case "look": Look(); return true;
             case "wait" when parts.Length > 1 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var s): Wait(s); return true;
-            case "key" when parts.Length > 1 && Enum.TryParse<KeyCode>(parts[1], out var k): Input.PressKey(k); Frame(); return true;
+            case "axis" when parts.Length > 2: Axis(parts[1] + " " + parts[2]); return true;
+            case "key" when parts.Length > 1 && Enum.TryParse<KeyCode>(parts[1], out var k): Ready(); Input.PressKey(k); Frame(); return true;
             case "type" when parts.Length > 1:
-                var field = Find(parts[1])?.GetComponent<InputField>();
-                if (field == null) Console.WriteLine("no input field " + parts[1]);
-                else { field.Type(parts.Length > 2 ? parts[2] : ""); Frame(); }
+                Ready();
+                var target = Find(parts[1]);
+                var field = target?.GetComponent<InputField>();
+                var slider = target?.GetComponent<Slider>();
+                if (field != null) field.Type(parts.Length > 2 ? parts[2] : "");
+                else if (slider != null && parts.Length > 2 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var v)) slider.Move(v);
+                else { Console.WriteLine("no input field or slider " + parts[1]); return true; }
+                Frame();
                 return true;
             case "click" when parts.Length > 2:
+                Ready();
                 Click(parts[1], parts[2]);
                 Frame();
                 return true;
@@ -69,6 +81,13 @@ public static class Host
     }
 
     public static GameObject Find(string name) => Engine.Live().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+
+    static void Axis(string rest)
+    {
+        var i = rest.LastIndexOf(' ');
+        if (float.TryParse(rest[(i + 1)..], NumberStyles.Float, CultureInfo.InvariantCulture, out var v)) { Input.SetAxis(rest[..i].Trim(), v); Frame(); }
+        else Console.WriteLine("no axis value in " + rest);
+    }
 
     static void Click(string target, string rest)
     {

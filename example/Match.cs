@@ -233,6 +233,7 @@ public static class Match
         {
             var slider = Add<Slider>(s + "Slider", options);
             Set(om, s + "Slider", slider);
+            slider.onValueChanged = _ => om.act_SetSliderValue(s);
             Set(om, "txt_" + s + "Value", Txt("txt_" + s + "Value", options));
         }
         om.loadingScreen = loading;

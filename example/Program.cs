@@ -6,7 +6,7 @@ public static class Program
     public static void Main()
     {
         Host.Reset();
-        Console.WriteLine("commands: click <object> <method> [arg] | type <object> <text> | key <KeyCode> | wait <seconds> | look | quit");
+        Console.WriteLine("commands: click <object> <method> [arg] | type <object> <text> | type <slider> <value> | key <KeyCode> | axis <name> <value> | wait <seconds> | look | quit");
         Host.Start(0);
         Host.Run(Console.In);
     }

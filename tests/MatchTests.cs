@@ -287,8 +287,8 @@ public class MatchTests : MatchTest
         Do("click World act_SetQualitySettings 2");
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Assert.Equal(Color.green, Scene.Get<Image>("btn_High").color);
-        Scene.Get<Slider>("tankSlider").value = 40;
-        Do("click World act_SetSliderValue tank");
+        Do("click World act_OpenScoreboard true");
+        Do("type tankSlider 40");
         Assert.Equal(0.45f, OptionsManager.tankSensivity, 3);
         Assert.Equal(40, EncryptedPlayerPrefs.GetInt("tankSensivity"));
         Host.Wait(2.1f);

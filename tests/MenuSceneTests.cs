@@ -70,12 +70,12 @@ public class MenuSceneTests : GameTest
         EncryptedPlayerPrefs.SetInt("level", 7);
         EncryptedPlayerPrefs.SetInt("isMap2active", 0);
         Host.Start(1);
-        Do("click MenuManager act_OnlineBattle");
+        Scene.Get<MenuManager>("MenuManager").act_OnlineBattle();
         Assert.Null(PhotonNetwork.room);
-        Host.Frame();
         Do("type if_playerName Robert");
         Do("click MenuManager act_OnlineBattle");
-        Host.Wait(0.1f);
+        Do("click World SelectTab 1");
+        Assert.Equal(1, Scene.Get<DeploymentManager>("World").currentTab);
         Assert.Equal("Robert", PhotonNetwork.player.NickName);
         Assert.Equal(14, PhotonNetwork.room.MaxPlayers);
         Assert.Equal(1, PhotonNetwork.room.CustomProperties["map"]);
@@ -147,11 +147,11 @@ public class MenuSceneTests : GameTest
         var armory = Obj("ArmoryRotator").transform;
         var granary = Obj("Granary").transform;
         var spin = Quaternion.Inverse(granary.rotation);
-        Input.SetAxis("Horizontal", 1);
-        Host.Wait(0.5f);
-        Input.SetAxis("Horizontal", 0);
+        Do("axis Horizontal 1");
+        Host.Wait(0.48f);
+        Do("axis Horizontal 0");
         Assert.Equal(50f, armory.eulerAngles.y, 1);
-        Assert.Equal(5f, (spin * granary.rotation).eulerAngles.x, 1);
+        Assert.Equal(5.2f, (spin * granary.rotation).eulerAngles.x, 1);
     }
 
     [Fact]

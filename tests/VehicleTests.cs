@@ -560,13 +560,19 @@ public class VehicleTests : MatchTest
 
         var model = new GameObject("WheelModel");
         model.transform.SetParent(tank.transform, false);
-        model.AddComponent<MeshRenderer>().bounds = new Bounds(new Vector3(0, 0, 4), new Vector3(0.3f, 1.2f, 1.2f));
-        tank.AddComponent<TrailRenderer>().bounds = new Bounds(new Vector3(0, 0, 100), Vector3.one);
+        model.transform.localPosition = new Vector3(0, 0, 4);
+        model.transform.localScale = new Vector3(0.3f, 1.2f, 1.2f);
+        model.AddComponent<MeshRenderer>();
+        var trail = new GameObject("Trail", typeof(TrailRenderer));
+        trail.transform.SetParent(tank.transform, false);
+        trail.transform.localPosition = new Vector3(0, 0, 100);
+        tank.transform.rotation = Quaternion.identity;
         var wc = RTC_CreateWheelCollider.CreateWheelCollider(tank, model.transform);
         Assert.Same(tank.transform.Find("Wheel Colliders/WheelModel"), wc.transform);
         Assert.True(wc.radius == 0.6f && wc.GetComponent<RTC_WheelCollider>());
         Assert.Null(RTC_CreateWheelCollider.CreateWheelCollider(tank, null));
-        Assert.Equal(new Vector3(0, 0, 2.05f), RTC_GetBounds.GetBoundsCenter(tank.transform));
+        Assert.NotEqual(Vector3.zero, tank.transform.position);
+        Assert.Equal(tank.transform.position + new Vector3(0, 0, 2.05f), RTC_GetBounds.GetBoundsCenter(tank.transform));
 
         var parts = Enumerable.Range(0, 3).Select(i => Scene.Get<Rigidbody>("FencePart" + i)).ToArray();
         Assert.All(parts, p => Assert.True(p.isKinematic));

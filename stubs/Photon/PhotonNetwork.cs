@@ -88,6 +88,7 @@ public static class PhotonNetwork
     public static bool connected, isMessageQueueRunning = true;
     static readonly Queue<Action> callbacks = new();
     static readonly Action dispatch = Dispatch;
+    public static bool callbacksPending => isMessageQueueRunning && callbacks.Count > 0;
 
     public static bool isMasterClient => room != null && room.master == player;
     public static PhotonPlayer masterClient => room?.master;

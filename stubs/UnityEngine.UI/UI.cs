@@ -11,7 +11,12 @@ namespace UnityEngine.UI
         public string text { get => value; set { this.value = value ?? ""; } }
         public void Type(string s) { text = s; onValueChanged?.Invoke(s); }
     }
-    public class Slider : Behaviour { public float value; }
+    public class Slider : Behaviour
+    {
+        public float value;
+        public Action<float> onValueChanged;
+        public void Move(float v) { value = v; onValueChanged?.Invoke(v); }
+    }
     public class ScrollRect : Behaviour { public float horizontalNormalizedPosition; }
 }
 

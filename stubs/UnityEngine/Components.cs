@@ -45,7 +45,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new();
-        public Bounds bounds = new(Vector3.zero, Vector3.one);
+        public Bounds bounds => new(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }

@@ -106,6 +106,7 @@ namespace UnityEngine
             foreach (var o in destroyQueue.ToArray()) if (o.destroyAt <= Time.time) { destroyQueue.Remove(o); DestroyNow(o); }
             SceneManagement.SceneManager.LoadPending();
         }
+        public static bool Starting() => Live().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Any(b => !b.destroyed && b.enabled && !b.started);
         static bool Runs(MonoBehaviour b) => !b.destroyed && b.enabled && b.gameObject.activeInHierarchy && b.awoken;
 
         public static void DestroyNow(Object o)

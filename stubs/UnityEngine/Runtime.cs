@@ -128,6 +128,7 @@ namespace UnityEngine.SceneManagement
     {
         public static readonly Dictionary<int, (string name, Action build)> scenes = new();
         static int current = -1, pending = -1;
+        public static bool loadPending => pending >= 0;
         public static Scene GetActiveScene() => new Scene { name = scenes.TryGetValue(current, out var s) ? s.name : "" };
         public static void LoadScene(int index) => pending = index;
         public static AsyncOperation LoadSceneAsync(int index) { LoadScene(index); return new AsyncOperation(); }
