@@ -33,7 +33,7 @@ public class AwakeSceneManager : MonoBehaviour
         // Set only when the key is missing, so an existing balance is never overwritten here.
         if (!EncryptedPlayerPrefs.HasKey("warSupply"))
         {
-            EncryptedPlayerPrefs.SetInt("warSupply", 901290120);
+            EncryptedPlayerPrefs.SetInt("warSupply", 20000);
         }
 
         if (!EncryptedPlayerPrefs.HasKey("playerName"))

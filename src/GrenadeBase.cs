@@ -50,7 +50,11 @@ public class GrenadeBase : MonoBehaviour
     {
         if (isTankGrenade)
         {
-            Explosion();
+            if (isCollided == false)
+            {
+                isCollided = true;
+                Explosion();
+            }
         }
         else
         {

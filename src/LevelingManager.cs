@@ -68,9 +68,9 @@ public class LevelingManager : MonoBehaviour
 		currentExperience += amount;
 		int nextLevel = 0;
 
-		while(currentExperience >= currentLevel.needExpForNext)
+		while(currentLevel.level + nextLevel < levels.Count - 1 && currentExperience >= levels[currentLevel.level + nextLevel].needExpForNext)
 		{
-			currentExperience -= currentLevel.needExpForNext;
+			currentExperience -= levels[currentLevel.level + nextLevel].needExpForNext;
 			nextLevel++;
 		}
 		if(nextLevel > 0)

@@ -17,6 +17,7 @@ public class PlaneBomb : MonoBehaviour {
 
     public int damage;
     bool didHitWall;
+    bool isExploded;
 
     // Use this for initialization
     void Start() {
@@ -45,7 +46,10 @@ public class PlaneBomb : MonoBehaviour {
     }
 
     void OnCollisionEnter(Collision col) {
-        Explosion();
+        if (!isExploded) {
+            isExploded = true;
+            Explosion();
+        }
     }
 
     private void Explosion() {

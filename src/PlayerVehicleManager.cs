@@ -66,6 +66,10 @@ public class PlayerVehicleManager : MonoBehaviour
                 }
 
             }
+            else if (vehicleEnterButton.activeSelf)
+            {
+                vehicleEnterButton.SetActive(false);
+            }
         }
         else
         {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -26,6 +27,12 @@ public class ReadDataManager : MonoBehaviour
         using (WWW www = new WWW(url_updateChecker))
         {
             yield return www;
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                GetComponent<AwakeSceneManager>().noInternetScreen.SetActive(true);
+                yield break;
+            }
 
             int updateChecker = int.Parse(www.text);
 
@@ -83,6 +90,12 @@ public class ReadDataManager : MonoBehaviour
         using (WWW www = new WWW(url_datas))
         {
             yield return www;
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                GetComponent<AwakeSceneManager>().noInternetScreen.SetActive(true);
+                yield break;
+            }
 
             string strData = www.text;
 
@@ -147,10 +160,10 @@ public class ReadDataManager : MonoBehaviour
         GameSettings.medic_health = int.Parse(words[49]);
         GameSettings.heavy_health = int.Parse(words[50]);
         GameSettings.sniper_health = int.Parse(words[51]);
-        GameSettings.assault_movespeed = float.Parse(words[52]);
-        GameSettings.medic_movespeed = float.Parse(words[53]);
-        GameSettings.heavy_movespeed = float.Parse(words[54]);
-        GameSettings.sniper_movespeed = float.Parse(words[55]);
+        GameSettings.assault_movespeed = float.Parse(words[52], CultureInfo.InvariantCulture);
+        GameSettings.medic_movespeed = float.Parse(words[53], CultureInfo.InvariantCulture);
+        GameSettings.heavy_movespeed = float.Parse(words[54], CultureInfo.InvariantCulture);
+        GameSettings.sniper_movespeed = float.Parse(words[55], CultureInfo.InvariantCulture);
         GameSettings.grenade_damage = int.Parse(words[56]);
         GameSettings.grenade_warsupply = int.Parse(words[57]);
         GameSettings.grenade_cooldown = int.Parse(words[58]);
@@ -165,9 +178,9 @@ public class ReadDataManager : MonoBehaviour
         GameSettings.ammopack_cooldown = int.Parse(words[67]);
         GameSettings.medipack_healingAmount = int.Parse(words[68]);
         GameSettings.medipack_cooldown = int.Parse(words[69]);
-        GameSettings.joystickSensivityPlane = float.Parse(words[70]);
-        GameSettings.joystickSensivityTank = float.Parse(words[71]);
-        GameSettings.touchPadSensivityTank = float.Parse(words[72]);
+        GameSettings.joystickSensivityPlane = float.Parse(words[70], CultureInfo.InvariantCulture);
+        GameSettings.joystickSensivityTank = float.Parse(words[71], CultureInfo.InvariantCulture);
+        GameSettings.touchPadSensivityTank = float.Parse(words[72], CultureInfo.InvariantCulture);
         GameSettings.captureFlagPoint = int.Parse(words[73]);
         GameSettings.startAsAxis = int.Parse(words[74]);
         GameSettings.roundTimer = int.Parse(words[75]);

@@ -254,7 +254,7 @@ public class ScoreHudManager : MonoBehaviour
 						}
 				}
 
-				tmp_warSupplyPoint = warsupplyPoint + point;
+				tmp_warSupplyPoint += point;
 				if (hudReason == "damage") {
 						if (isDestroyed) {
 								GameObject tmpicon = (GameObject)Instantiate (iconPrefab);
@@ -319,7 +319,7 @@ public class ScoreHudManager : MonoBehaviour
 
 												if (isHeadshot) {
 														txt_headShotBonus.transform.SetSiblingIndex (1);
-														tmp_warSupplyPoint = warsupplyPoint + 10;
+														tmp_warSupplyPoint += 10;
 														txt_headShotBonus.text = "HEADSHOT BONUS +" + 10;
 														txt_headShotBonus.color = killColor;
 														txt_headShotBonus.DORestart ();
@@ -354,7 +354,7 @@ public class ScoreHudManager : MonoBehaviour
 
 												if (isHeadshot) {
 														txt_headShotBonus.transform.SetSiblingIndex (1);
-														tmp_warSupplyPoint = warsupplyPoint + 10;
+														tmp_warSupplyPoint += 10;
 														txt_headShotBonus.text = "HEADSHOT BONUS +" + 10;
 														txt_headShotBonus.color = Color.white;
 														txt_headShotBonus.DORestart ();

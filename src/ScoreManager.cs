@@ -216,7 +216,7 @@ public class ScoreManager : MonoBehaviour
         }
         txt_resultRankName.text = LM.currentLevel.rank.name;
         txt_resultExperience.text = LM.currentExperience.ToString() + " / " + LM.currentLevel.needExpForNext.ToString();
-        txt_resultTargetRank.text = "RANK " + LM.levels[LM.currentLevel.level + 1].level.ToString();
+        txt_resultTargetRank.text = "RANK " + LM.levels[Mathf.Min(LM.currentLevel.level + 1, LM.levels.Count - 1)].level.ToString();
         // Progressbar
         Vector3 experienceBarScale = rt_experienceBar.localScale;
         float percentage = LM.currentExperience;

@@ -107,8 +107,8 @@ public class SetupPlaneStats : MonoBehaviour
 				if (PhotonNetwork.isMasterClient && planeHealth.currentHealth > 0) {
 						int _currentHealth = planeHealth.currentHealth;
 						int _health = planeHealth.health;
-						photonView.RPC ("SetupPlane", newPlayer, currentLevel, planeWeapons.mg_damage, 
-				               planeWeapons.bomb_damage, flightSystem.Speed, _health, 
+						photonView.RPC ("SetupPlane", newPlayer, currentLevel, planeWeapons.hasBombWeapon && !planeWeapons.isBigBomber ? planeWeapons.mg_damage * 2 : planeWeapons.mg_damage, 
+				               planeWeapons.bomb_damage, flightSystem.SpeedMax, _health, 
 				               _currentHealth, flightSystem.RotationSpeed, planeWeapons.bombWeapon.fireRate);
 
 						photonView.RPC ("SyncHealth", newPlayer, _currentHealth);

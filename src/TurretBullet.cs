@@ -8,6 +8,7 @@ public class TurretBullet : MonoBehaviour
     public int lifeTimeOfTheBullet = 2;
 
     float lifeTime;
+    bool isExploded;
 
     public bool isMine;
     public int turretViewID;
@@ -42,7 +43,11 @@ public class TurretBullet : MonoBehaviour
 
     void OnCollisionEnter(Collision col)
     {
-        Explosion();
+        if (!isExploded)
+        {
+            isExploded = true;
+            Explosion();
+        }
     }
     void Explosion()
     {

@@ -101,7 +101,7 @@ public class UpgradeStatsManager : MonoBehaviour {
         else if(level <= 5) {
             btn_Upgrade.SetActive(true);
             nextCostParent.SetActive(true);
-            if(upgradeManager.totalWarSupply >= 0)
+            if(upgradeManager.totalWarSupply >= pus[level].upgradePrice)
                 this.img_Upgrade.color = upgradeGreenColor;
             else
                 this.img_Upgrade.color = notEnoughWarSupplyColor;
@@ -187,7 +187,7 @@ public class UpgradeStatsManager : MonoBehaviour {
             btn_Upgrade.SetActive(true);
             nextCostParent.SetActive(true);
 
-            if (upgradeManager.totalWarSupply >= 0)
+            if (upgradeManager.totalWarSupply >= tus[level].upgradePrice)
                 this.img_Upgrade.color = upgradeGreenColor;
             else
                 this.img_Upgrade.color = notEnoughWarSupplyColor;
@@ -256,7 +256,7 @@ public class UpgradeStatsManager : MonoBehaviour {
             btn_Upgrade.SetActive(true);
             nextCostParent.SetActive(true);
 
-            if (upgradeManager.totalWarSupply >= 0)
+            if (upgradeManager.totalWarSupply >= sus[level].upgradePrice)
                 this.img_Upgrade.color = upgradeGreenColor;
             else
                 this.img_Upgrade.color = notEnoughWarSupplyColor;

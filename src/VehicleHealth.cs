@@ -235,7 +235,7 @@ public class VehicleHealth : MonoBehaviour
 			isExploded = true;
 			Explode(viewID, photonView);
 		}
-		else if ((int)currentHealth < -200)
+		else if ((int)currentHealth < -200 && !isExploded)
 		{
 			Explode(viewID, photonView);
 		}

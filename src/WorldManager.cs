@@ -98,6 +98,7 @@ public class WorldManager : MonoBehaviour
 
     protected void OnApplicationPause(bool pause)
     {
-        PhotonNetwork.Disconnect();
+        if (pause)
+            PhotonNetwork.Disconnect();
     }
 }

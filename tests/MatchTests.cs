@@ -16,6 +16,9 @@ public class MatchTests : MatchTest
         Assert.Equal("Robert", Scene.Text("txt_Playername"));
         Assert.True(PhotonNetwork.isMessageQueueRunning);
 
+        Engine.Broadcast("OnApplicationPause", false);
+        Host.Frame();
+        Assert.True(PhotonNetwork.connected);
         Engine.Broadcast("OnApplicationPause", true);
         Host.Frame();
         Assert.False(PhotonNetwork.connected);
@@ -240,6 +243,8 @@ public class MatchTests : MatchTest
         ScoreHudManager.HudResult("damage", "tank", "Enemy", 90, false, false);
         ScoreHudManager.HudResult("damage", "plane", "Enemy", 60, false, false);
         Assert.Equal("VEHICLE HIT +50", Scene.Text("txt_vehicleHit"));
+        Host.Wait(4.1f);
+        Assert.Equal(10 + 10 + 30 + 20, EncryptedPlayerPrefs.GetInt("warSupply"));
     }
 
     [Fact]
@@ -309,7 +314,7 @@ public class MatchTests : MatchTest
         var lm = Scene.Get<LevelingManager>("World");
         lm.AddExperience(50);
         Assert.False(Active("LevelScreen"));
-        lm.AddExperience(154);
+        lm.AddExperience(160);
         Assert.Equal(3, EncryptedPlayerPrefs.GetInt("level"));
         Assert.Equal(0, EncryptedPlayerPrefs.GetInt("experience"));
         Assert.Equal(3, PhotonNetwork.player.GetScore("level"));
@@ -317,6 +322,11 @@ public class MatchTests : MatchTest
         Assert.Equal("3", Scene.Text("txt_fx_level"));
         Host.Wait(3.2f);
         Assert.False(Active("LevelScreen"));
+
+        lm.AddExperience(1000000);
+        Assert.Equal(50, EncryptedPlayerPrefs.GetInt("level"));
+        world.RPC("AddPointBlueTeam", PhotonTargets.All, GameSettings.roundWinPoint);
+        Assert.Equal("RANK 50", Scene.Text("txt_resultTargetRank"));
     }
 
     [Fact]

@@ -167,6 +167,7 @@ public class MenuSceneTests : GameTest
         Assert.Equal("Level 1", Scene.Text("txt_currentLevel"));
         Assert.Equal("Level 2", Scene.Text("txt_nextLevel"));
         Assert.Equal("1000", Scene.Text("txt_upgradeCost"));
+        Assert.Equal(Color.green, Scene.Get<UnityEngine.UI.Image>("btn_Upgrade").color);
         Do("click UpgradeManager act_SelectAllied");
         Assert.True(Active("assault_alliedModel"));
         Assert.False(Active("assault_axisModel"));
@@ -176,6 +177,7 @@ public class MenuSceneTests : GameTest
         Assert.Equal(2, EncryptedPlayerPrefs.GetInt("assaultLevel"));
         Assert.Equal("Level 2", Scene.Text("txt_currentLevel"));
         Assert.True(Obj("assault_star2").activeSelf);
+        Assert.Equal(Color.red, Scene.Get<UnityEngine.UI.Image>("btn_Upgrade").color);
         Do("click UpgradeManager act_Upgrade");
         Assert.Equal(500, EncryptedPlayerPrefs.GetInt("warSupply"));
         Assert.Equal(2, EncryptedPlayerPrefs.GetInt("assaultLevel"));

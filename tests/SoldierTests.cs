@@ -178,7 +178,9 @@ public class SoldierTests : MatchTest
         var me = Obj("Robert");
         var foe = Remote("AxisHeavy", "Red Force", grenade.transform.position + Vector3.right * 4);
         grenade.SendMessage("OnCollisionEnter", new Collision(null));
+        grenade.SendMessage("OnCollisionEnter", new Collision(null));
         Assert.Equal(100 - GameSettings.antiTank_damage, (int)foe.GetComponent<PlayerHealth>().currentHealth);
+        Assert.Single(Engine.Live(), g => g.name == "Explosion(Clone)");
     }
 
     [Fact]

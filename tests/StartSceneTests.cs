@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,7 +29,7 @@ public class StartSceneTests : GameTest, IClassFixture<DataServer>
         Application.internetReachability = NetworkReachability.NotReachable;
         Host.Start(0);
         Assert.True(Active("NicknameScreen"));
-        Assert.Equal(901290120, EncryptedPlayerPrefs.GetInt("warSupply"));
+        Assert.Equal(20000, EncryptedPlayerPrefs.GetInt("warSupply"));
 
         Do("type if_playerName Classic");
         Assert.Equal("", Obj("if_playerName").GetComponent<InputField>().text);
@@ -76,12 +78,21 @@ public class StartSceneTests : GameTest, IClassFixture<DataServer>
         lines[75] = "777"; lines[52] = "1.5";
         data.Write("data.txt", string.Join("\n", lines));
         EncryptedPlayerPrefs.SetString("playerName", "Robert");
-        Host.Start(0);
-        Host.Frame();
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try { Host.Start(0); Host.Frame(); }
+        finally { CultureInfo.CurrentCulture = culture; }
         Assert.Equal("Menu", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Assert.Equal(777, GameSettings.roundTimer);
         Assert.Equal(1.5f, GameSettings.assault_movespeed);
         Assert.Equal(4, GameSettings.reklamSayaci);
+
+        Host.Reset();
+        File.Delete(Path.Combine(data.root, "rf2", "updatechecker.txt"));
+        Host.Start(0);
+        Host.Frame();
+        Assert.Equal("Awake", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.True(Active("NoInternetScreen"));
     }
 
     [Fact]

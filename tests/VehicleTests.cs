@@ -110,6 +110,11 @@ public class VehicleTests : MatchTest
         Host.Wait(0.2f);
         Assert.True(Active("btn_EnterVehicle"));
         Assert.Equal("tankIcon", pvm.vehicleEnterIcon.sprite.name);
+        tank.transform.position += new Vector3(0, 0, 100);
+        Host.Frame();
+        Assert.False(Active("btn_EnterVehicle"));
+        tank.transform.position -= new Vector3(0, 0, 100);
+        Host.Frame();
         Do("click Robert act_EnterVehicle");
         Assert.True(tn.currentDriver == pvm && tn.tankUI.activeSelf && tn.tankCamera.activeSelf);
         Assert.False(pvm.soldierUI.activeSelf || Active("Soldier Camera") || soldier.GetComponent<CoverShooter.CharacterMotor>().enabled);
@@ -378,6 +383,7 @@ public class VehicleTests : MatchTest
         Assert.Equal("VEHICLE HIT +100", Scene.Text("txt_vehicleHit"));
         Assert.Contains(enemy.received, m => m.method == "TakeDamage" && (int)m.args[0] == 300);
         box.TakeDamage(200, View(soldier).viewID);
+        box.TakeDamage(300, View(soldier).viewID);
         Assert.Equal(1, PhotonNetwork.player.GetScore("kills"));
         Assert.Equal(1, (int)sm.bluePoint);
         Assert.Equal("tank", Obj("cont_killIcons").transform.GetChild(0).GetComponent<Image>().sprite.name);
@@ -488,7 +494,7 @@ public class VehicleTests : MatchTest
         int id = View(tank.gameObject).viewID;
         Assert.Contains(late, m => m.method == "SetupTank" && m.viewID == id && (int)m.args[1] == tank.tankGunController.damage);
         Assert.Contains(late, m => m.method == "SyncHealth" && m.viewID == id);
-        Assert.Contains(late, m => m.method == "SetupPlane" && m.viewID == View(plane.gameObject).viewID && (int)m.args[2] == pw.bomb_damage);
+        Assert.Contains(late, m => m.method == "SetupPlane" && m.viewID == View(plane.gameObject).viewID && (int)m.args[1] / 2 == pw.mg_damage && (int)m.args[2] == pw.bomb_damage);
     }
 
     [Fact]

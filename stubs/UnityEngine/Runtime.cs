@@ -101,6 +101,7 @@ namespace UnityEngine
         }
         internal void Wait() { try { task.Wait(); } catch { } }
         public string text { get { Wait(); return task.IsCompletedSuccessfully ? task.Result : ""; } }
+        public string error { get { Wait(); return task.IsCompletedSuccessfully ? null : task.Exception?.GetBaseException().Message ?? "failed"; } }
         public void Dispose() { }
     }
 
