@@ -32,7 +32,7 @@ public class AmmopackBase : MonoBehaviour
     {
         lifeTime += Time.deltaTime;
 
-        if (gameObject.activeInHierarchy && lifeTime > lifeTimeOfMine)
+        if (gameObject.activeInHierarchy && lifeTime > lifeTimeOfMine && pv.isMine)
         {
             PhotonNetwork.Destroy(pv);
         }

@@ -213,6 +213,7 @@ public class DeploymentManager : MonoBehaviour
 			latestCost = 0;
 			txt_DeployCost.text = "0";
 			hasVehicle = false;
+			SetDeployButtonColor();
 			if (!isSettedSoldier) {
 				isSettedSoldier = true;
 				SelectSoldier(0);
@@ -241,6 +242,7 @@ public class DeploymentManager : MonoBehaviour
 			latestCost = 0;
 			txt_DeployCost.text = "0";
 			hasVehicle = false;
+			SetDeployButtonColor();
 			if (!isSettedSoldier) {
 				isSettedSoldier = true;
 				SelectSoldier(4);

@@ -88,20 +88,20 @@ public class GrenadeBase : MonoBehaviour
             {
                 if (hit.tag == "BombHitbox")
                 {
-                    hasHit = !hit.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, soldierViewID, true);
+                    hasHit |= !hit.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, soldierViewID, true);
                 }
                 else if (hit.tag == "Tank")
                 {
-                    hasHit = hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
+                    hasHit |= hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
                 }
                 else if (hit.tag == "Plane")
                 {
-                    hasHit = hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
+                    hasHit |= hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
                 }
 
                 else if (hit.tag == "Turret")
                 {
-                    hasHit = hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
+                    hasHit |= hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
                 }
             }
 

@@ -24,7 +24,7 @@ public class MedipackBase : MonoBehaviour
     private void Update()
     {
         lifeTime += Time.deltaTime;
-        if (gameObject.activeInHierarchy && lifeTime > lifeTimeOfMine)
+        if (gameObject.activeInHierarchy && lifeTime > lifeTimeOfMine && pv.isMine)
         {
             PhotonNetwork.Destroy(pv);
         }

@@ -408,7 +408,10 @@ public class MenuManager : MonoBehaviour
     IEnumerator CheckCheater()
     {
         if (EncryptedPlayerPrefs.HasKey("isCheater"))
+        {
             Application.Quit();
+            yield break;
+        }
         else
             yield return new WaitForSeconds(2);
 

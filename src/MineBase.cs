@@ -90,15 +90,15 @@ public class MineBase : MonoBehaviour
             {
                 if (hit.tag == "BombHitbox")
                 {
-                    hasHit = !hit.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, soldierViewID, true);
+                    hasHit |= !hit.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, soldierViewID, true);
                 }
                 else if (hit.tag == "Tank")
                 {
-                    hasHit = hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
+                    hasHit |= hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
                 }
                 else if (hit.tag == "Plane")
                 {
-                    hasHit = hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
+                    hasHit |= hit.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, soldierViewID);
                 }
 
             }

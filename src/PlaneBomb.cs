@@ -63,16 +63,16 @@ public class PlaneBomb : MonoBehaviour {
             bool hitDestroyableWall = false;
             foreach (Collider c in cols) {
                 if (c.tag == "BombHitbox") {
-                    hitSomething = !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, planeViewID, true);
+                    hitSomething |= !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, planeViewID, true);
                 }
                 else if (c.tag == "Tank") {
-                    hitSomething = c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
+                    hitSomething |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
                 }
                 else if (c.tag == "Plane") {
-                    hitSomething = c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
+                    hitSomething |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
                 }
                 else if (c.tag == "Turret") {
-                    hitSomething = c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
+                    hitSomething |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, planeViewID);
                 }
                 else if (c.tag == "DestroyableWall") {
                     hitDestroyableWall = true;

@@ -172,7 +172,7 @@ public class PlaneWeapons : MonoBehaviour {
                     machineWeapon.rightSource.PlayOneShot(heatUpSFX);
                 }
             }
-            else if (hasBombWeapon && Input.GetKeyDown(KeyCode.Mouse0) && bombWeapon.currentFireRate > bombWeapon.fireRate)
+            else if (hasBombWeapon && Input.GetKeyDown(KeyCode.Mouse0) && bombWeapon.currentFireRate > bombWeapon.fireRate && !rs.isRepairing)
             {
                 bombWeapon.currentFireRate = 0;
                 pv.RPC("Bombardment", PhotonTargets.All, null);
@@ -270,20 +270,20 @@ public class PlaneWeapons : MonoBehaviour {
         {
             if (c.tag == "BombHitbox")
             {
-                isHit = !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(mg_damage, pv.viewID,true);
+                isHit |= !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(mg_damage, pv.viewID,true);
                 previousSFX = false;
             }
             else if (c.tag == "Tank")
             {
-                isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
+                isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
             } 
             else if (c.tag == "Plane")
             {
-                isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
+                isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
             }
             else if (c.tag == "Turret")
             {
-                isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
+                isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(mg_damage, pv.viewID);
             }
         }
 

@@ -28,6 +28,8 @@ public class RTC_Projectile : MonoBehaviour {
 
     public int lifeTimeOfTheBullet = 5;
 
+    bool isExploded;
+
     void Start () {
 
         rigid = GetComponent<Rigidbody>();
@@ -63,7 +65,11 @@ public class RTC_Projectile : MonoBehaviour {
 
     void OnCollisionEnter(Collision col)
     {
-        Explosion();
+        if (!isExploded)
+        {
+            isExploded = true;
+            Explosion();
+        }
     }
 
     void Explosion()
@@ -85,19 +91,19 @@ public class RTC_Projectile : MonoBehaviour {
             {
                 if (nearbyObject.tag == "BombHitbox")
                 {
-                    hit = !nearbyObject.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, tankViewID, true);
+                    hit |= !nearbyObject.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(damage, tankViewID, true);
                 }
                 else if (nearbyObject.tag == "Tank")
                 {
-                    hit = nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
+                    hit |= nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
                 }
                 else if (nearbyObject.tag == "Plane")
                 {
-                    hit = nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
+                    hit |= nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
                 }
                 else if (nearbyObject.tag == "Turret")
                 {
-                    hit = nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
+                    hit |= nearbyObject.GetComponentInParent<VehicleHitBox>().TakeDamage(damage, tankViewID);
                 }
 				else if (nearbyObject.tag == "DestroyableWall")
 				{

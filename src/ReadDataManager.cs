@@ -72,6 +72,8 @@ public class ReadDataManager : MonoBehaviour
         using (WWW www = new WWW(url_marketURLS))
         {
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+                yield break;
 
             string strData = www.text;
             string[] urls = new string[3];

@@ -193,7 +193,7 @@ public class TankNetwork : Photon.MonoBehaviour {
     {
         if (PhotonNetwork.isMasterClient && isUsing)
         {
-            int level = WorldManager.worldTransform.GetComponent<LevelingManager>().currentLevel.level;
+            int level = photonView.owner.GetScore("level");
             photonView.RPC("EnterTankRPC", newPlayer, driverViewID, level);
         }
     }

@@ -60,19 +60,19 @@ public class TurretBullet : MonoBehaviour
             {
                 if (c.tag == "BombHitbox")
                 {
-                    isHit = !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(GameSettings.turret_damage, turretViewID,true);
+                    isHit |= !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(GameSettings.turret_damage, turretViewID,true);
                 }
                 else if (c.tag == "Tank")
                 {
-                    isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
+                    isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
                 }
                 else if (c.tag == "Plane")
                 {
-                    isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
+                    isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
                 }
                 else if(c.tag=="Turret")
                 {
-                    isHit = c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
+                    isHit |= c.GetComponentInParent<VehicleHitBox>().TakeDamage(GameSettings.turret_damage, turretViewID);
                 }
             }
 

@@ -161,7 +161,7 @@ public class TurretNetwork : Photon.MonoBehaviour {
     {
         if (PhotonNetwork.isMasterClient && isUsing)
         {
-            int level = WorldManager.worldTransform.GetComponent<LevelingManager>().currentLevel.level;
+            int level = photonView.owner.GetScore("level");
             photonView.RPC("EnterTurretRPC", newPlayer, driverViewID, level);
         }
 

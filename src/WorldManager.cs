@@ -54,8 +54,10 @@ public class WorldManager : MonoBehaviour
     IEnumerator CheckCheater()
     {
         if (EncryptedPlayerPrefs.HasKey("isCheater"))
+        {
             Application.Quit();
-
+            yield break;
+        }
         else
             yield return new WaitForSeconds(2f);
         StartCoroutine("CheckCheater");
