@@ -62,13 +62,13 @@ public class ConquestPoint : MonoBehaviour
 			currentSendPointTimer = 0f;
 			if (conquestValue < -50)
 			{
-				int num = (int)sm.redPoint + 1;
-				scoreManagerPV.RPC("AddPointRedTeam", PhotonTargets.All, num);
+				int point = sm.redPoint + 1;
+				scoreManagerPV.RPC("AddPointRedTeam", PhotonTargets.All, point);
 			}
 			else if (conquestValue > 50)
 			{
-				int num2 = (int)sm.bluePoint + 1;
-				scoreManagerPV.RPC("AddPointBlueTeam", PhotonTargets.All, num2);
+				int point = sm.bluePoint + 1;
+				scoreManagerPV.RPC("AddPointBlueTeam", PhotonTargets.All, point);
 			}
 		}
 	}
@@ -103,34 +103,33 @@ public class ConquestPoint : MonoBehaviour
 	public void CurrentConquestValue(int _value)
 	{
 		conquestValue = _value;
-		float num = _value;
 		targetFlagPos = flagTrans.localPosition;
-		if (num < 0f)
+		if (_value < 0)
 		{
-			float num2 = num / -100f;
+			float fill = _value / -100f;
 			if (isLongFlagPole)
 			{
-				targetFlagPos.y = num2 * 10f + 6f;
+				targetFlagPos.y = fill * 10f + 6f;
 			}
 			else
 			{
-				targetFlagPos.y = num2 * 10f + 2f;
+				targetFlagPos.y = fill * 10f + 2f;
 			}
-			conquestArea.capturingImage.fillAmount = num2;
-			conquestArea.topCapturingImage.fillAmount = num2;
+			conquestArea.capturingImage.fillAmount = fill;
+			conquestArea.topCapturingImage.fillAmount = fill;
 			conquestArea.topCapturingImage.color = redForceColor;
-			conquestArea.worldCapturingImage.fillAmount = num2;
+			conquestArea.worldCapturingImage.fillAmount = fill;
 			conquestArea.worldCapturingImage.color = redForceColor;
 			conquestArea.capturingImage.color = redForceColor;
 			flagTrans.GetComponent<MeshRenderer>().material = redForceMaterial;
-			if (num < -50f)
+			if (_value < -50)
 			{
 				if (!dm.deployAreas[deployAreaIndex].isCaptured)
 				{
 					if (PhotonNetwork.isMasterClient)
 					{
-						int num3 = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().redCaptureFlagScore;
-						scoreManagerPV.RPC("CaptureFlagRed", PhotonTargets.All, num3 + 1);
+						int redCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().redCaptureFlagScore;
+						scoreManagerPV.RPC("CaptureFlagRed", PhotonTargets.All, redCaptureFlagScore + 1);
 					}
 					dm.deployAreas[deployAreaIndex].isCaptured = true;
 					dm.deployAreas[deployAreaIndex].capturedForce = dm.forces[0];
@@ -141,7 +140,7 @@ public class ConquestPoint : MonoBehaviour
 				dm.deployAreas[deployAreaIndex].isCaptured = false;
 			}
 		}
-		else if (num == 0f)
+		else if (_value == 0)
 		{
 			targetFlagPos.y = -1f;
 			conquestArea.capturingImage.fillAmount = 0f;
@@ -153,30 +152,30 @@ public class ConquestPoint : MonoBehaviour
 		}
 		else
 		{
-			float num4 = num / 100f;
+			float fill = _value / 100f;
 			if (isLongFlagPole)
 			{
-				targetFlagPos.y = num4 * 10f + 6f;
+				targetFlagPos.y = fill * 10f + 6f;
 			}
 			else
 			{
-				targetFlagPos.y = num4 * 10f + 2f;
+				targetFlagPos.y = fill * 10f + 2f;
 			}
-			conquestArea.capturingImage.fillAmount = num4;
-			conquestArea.topCapturingImage.fillAmount = num4;
+			conquestArea.capturingImage.fillAmount = fill;
+			conquestArea.topCapturingImage.fillAmount = fill;
 			conquestArea.topCapturingImage.color = blueForceColor;
-			conquestArea.worldCapturingImage.fillAmount = num4;
+			conquestArea.worldCapturingImage.fillAmount = fill;
 			conquestArea.worldCapturingImage.color = blueForceColor;
 			conquestArea.capturingImage.color = blueForceColor;
 			flagTrans.GetComponent<MeshRenderer>().material = blueForceMaterial;
-			if (num > 50f)
+			if (_value > 50)
 			{
 				if (!dm.deployAreas[deployAreaIndex].isCaptured)
 				{
 					if (PhotonNetwork.isMasterClient)
 					{
-						int num5 = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().blueCaptureFlagScore;
-						scoreManagerPV.RPC("CaptureFlagBlue", PhotonTargets.All, num5 + 1);
+						int blueCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().blueCaptureFlagScore;
+						scoreManagerPV.RPC("CaptureFlagBlue", PhotonTargets.All, blueCaptureFlagScore + 1);
 					}
 					dm.deployAreas[deployAreaIndex].isCaptured = true;
 					dm.deployAreas[deployAreaIndex].capturedForce = dm.forces[1];
@@ -194,10 +193,10 @@ public class ConquestPoint : MonoBehaviour
 		if (PhotonNetwork.isMasterClient)
 		{
 			GetComponent<PhotonView>().RPC("CurrentConquestValue", newPlayer, conquestValue);
-			int num = (int)sm.redPoint;
-			scoreManagerPV.RPC("AddPointRedTeam", newPlayer, num);
-			int num2 = (int)sm.bluePoint;
-			scoreManagerPV.RPC("AddPointBlueTeam", newPlayer, num2);
+			int redPoint = sm.redPoint;
+			scoreManagerPV.RPC("AddPointRedTeam", newPlayer, redPoint);
+			int bluePoint = sm.bluePoint;
+			scoreManagerPV.RPC("AddPointBlueTeam", newPlayer, bluePoint);
 			int redCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().redCaptureFlagScore;
 			scoreManagerPV.RPC("CaptureFlagRed", newPlayer, redCaptureFlagScore);
 			int blueCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().blueCaptureFlagScore;

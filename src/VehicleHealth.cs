@@ -83,8 +83,8 @@ public class VehicleHealth : MonoBehaviour
 		{
 			txt_Health.text = currentHealth.ToString();
 			worldHealthUI.SetActive(false);
-			int num = Mathf.RoundToInt((int)health * 0.25f);
-			if ((int)currentHealth < num)
+			int quarterHealth = Mathf.RoundToInt(health * 0.25f);
+			if (currentHealth < quarterHealth)
 			{
 				myHealthBar.GetComponent<Image>().color = lowHealthColor;
 				WorldManager.img_vignette.color = WorldManager.vignetteRed;
@@ -149,13 +149,13 @@ public class VehicleHealth : MonoBehaviour
 		{
 			return;
 		}
-		currentHealth = (int)currentHealth - amount;
+		currentHealth = currentHealth - amount;
 		Vector3 localScale = myHealthBar.localScale;
-		float num = currentHealth;
-		float num2 = health;
-		if ((int)health > 0)
+		float current = currentHealth;
+		float max = health;
+		if (health > 0)
 		{
-			localScale.x = num / num2;
+			localScale.x = current / max;
 			if (localScale.x < 0f)
 			{
 				localScale.x = 0f;
@@ -171,9 +171,9 @@ public class VehicleHealth : MonoBehaviour
 		{
 			txt_Health.text = currentHealth.ToString();
 		}
-		int num3 = Mathf.RoundToInt((int)health * 0.25f);
-		int num4 = Mathf.RoundToInt((int)health * 0.5f);
-		if ((int)currentHealth < num4)
+		int quarterHealth = Mathf.RoundToInt(health * 0.25f);
+		int halfHealth = Mathf.RoundToInt(health * 0.5f);
+		if (currentHealth < halfHealth)
 		{
 			if (!isDamaged)
 			{
@@ -188,15 +188,15 @@ public class VehicleHealth : MonoBehaviour
 		else if (isDamaged)
 		{
 			isDamaged = false;
-			foreach (ParticleSystem damagedParticle2 in damagedParticles)
+			foreach (ParticleSystem damagedParticle in damagedParticles)
 			{
-				damagedParticle2.time = 0f;
-				damagedParticle2.Stop();
+				damagedParticle.time = 0f;
+				damagedParticle.Stop();
 			}
 		}
 		if (pv.isMine)
 		{
-			if ((int)currentHealth < num3)
+			if (currentHealth < quarterHealth)
 			{
 				myHealthBar.GetComponent<Image>().color = lowHealthColor;
 				WorldManager.img_vignette.color = WorldManager.vignetteRed;
@@ -212,41 +212,41 @@ public class VehicleHealth : MonoBehaviour
 				WorldManager.img_vignette.color = WorldManager.vignetteBlack;
 			}
 		}
-		PhotonView photonView;
+		PhotonView killerView;
 		if (viewID == 123456)
 		{
-			photonView = PhotonView.Find(1);
+			killerView = PhotonView.Find(1);
 		}
-		else if ((bool)PhotonView.Find(viewID))
+		else if (PhotonView.Find(viewID))
 		{
-			photonView = PhotonView.Find(viewID);
+			killerView = PhotonView.Find(viewID);
 		}
 		else
 		{
-			photonView = PhotonView.Find(1);
+			killerView = PhotonView.Find(1);
 			viewID = 123456;
 		}
-		if (viewID != 123456 && photonView.owner.ID == PhotonNetwork.player.ID)
+		if (viewID != 123456 && killerView.owner.ID == PhotonNetwork.player.ID)
 		{
-			ScoreHudManager.HudResult("damage", ScoreHud_Name, photonView.owner.NickName, amount, isHeadshot: false, isDestroyed: false);
+			ScoreHudManager.HudResult("damage", ScoreHud_Name, killerView.owner.NickName, amount, false, false);
 		}
-		if ((int)currentHealth <= 0 && !isExploded)
+		if (currentHealth <= 0 && !isExploded)
 		{
 			isExploded = true;
-			Explode(viewID, photonView);
+			Explode(viewID, killerView);
 		}
-		else if ((int)currentHealth < -200 && !isExploded)
+		else if (currentHealth < -200 && !isExploded)
 		{
-			Explode(viewID, photonView);
+			Explode(viewID, killerView);
 		}
 	}
 
 	public void ExplodeExitPlane()
 	{
-		Object.Instantiate(destroyFX, base.transform.position, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
+		Instantiate(destroyFX, transform.position, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
 		if (pv.isMine)
 		{
-			PhotonNetwork.Destroy(base.gameObject);
+			PhotonNetwork.Destroy(gameObject);
 		}
 	}
 
@@ -257,64 +257,64 @@ public class VehicleHealth : MonoBehaviour
 			PhotonNetwork.player.AddScore(1, "kills");
 			print("myKills=" + PhotonNetwork.player.GetScore("kills"));
 			WorldManager.worldTransform.GetComponent<PhotonView>().RPC("AddNotification", PhotonTargets.All, 1500, killerView.owner.NickName, vehicleTeam, pv.owner.NickName);
-			ScoreHudManager.HudResult("damage", ScoreHud_Name, killerView.owner.NickName, ScoreHud_ExplodePoint, isHeadshot: false, isDestroyed: true);
-			ScoreManager component = WorldManager.worldTransform.GetComponent<ScoreManager>();
+			ScoreHudManager.HudResult("damage", ScoreHud_Name, killerView.owner.NickName, ScoreHud_ExplodePoint, false, true);
+			ScoreManager scoreManager = WorldManager.worldTransform.GetComponent<ScoreManager>();
 			if (vehicleTeam != "Red Force")
 			{
-				int num = (int)component.redPoint + 1;
-				WorldManager.worldTransform.GetComponent<PhotonView>().RPC("AddPointRedTeam", PhotonTargets.All, num);
+				int point = scoreManager.redPoint + 1;
+				WorldManager.worldTransform.GetComponent<PhotonView>().RPC("AddPointRedTeam", PhotonTargets.All, point);
 			}
 			else
 			{
-				int num2 = (int)component.bluePoint + 1;
-				WorldManager.worldTransform.GetComponent<PhotonView>().RPC("AddPointBlueTeam", PhotonTargets.All, num2);
+				int point = scoreManager.bluePoint + 1;
+				WorldManager.worldTransform.GetComponent<PhotonView>().RPC("AddPointBlueTeam", PhotonTargets.All, point);
 			}
 		}
-		GameObject gameObject = Object.Instantiate(destroyFX, base.transform.position, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
+		GameObject explosion = Instantiate(destroyFX, transform.position, Quaternion.Euler(new Vector3(-90f, 0f, 0f)));
 		if (pv.isMine)
 		{
 			ScoreHudManager.myVehicle = string.Empty;
 			WorldManager.img_vignette.color = WorldManager.vignetteBlack;
 			txt_Health.text = "0";
 			ScoreManager.CloseScoreboard();
-			Transform transform = killerView.transform;
+			Transform killerTransform = killerView.transform;
 			if (vehicleType == VehicleType.Tank)
 			{
-				PlayerHealth component2 = GetComponent<TankNetwork>().currentDriver.GetComponent<PlayerHealth>();
-				component2.TakeDamage(100000, killerID, false);
-				component2.deathCam.target = transform;
-				WorldManager.currentCamera = component2.deathCam.transform;
-				Vector3 position = transform.position;
-				position.y += 7f;
-				component2.deathCam.transform.position = position;
-				component2.deathCam.gameObject.SetActive(value: true);
-				Object.Destroy(GetComponent<TankNetwork>().tankCamera);
+				PlayerHealth driverHealth = GetComponent<TankNetwork>().currentDriver.GetComponent<PlayerHealth>();
+				driverHealth.TakeDamage(100000, killerID, false);
+				driverHealth.deathCam.target = killerTransform;
+				WorldManager.currentCamera = driverHealth.deathCam.transform;
+				Vector3 newCamPos = killerTransform.position;
+				newCamPos.y += 7f;
+				driverHealth.deathCam.transform.position = newCamPos;
+				driverHealth.deathCam.gameObject.SetActive(true);
+				Destroy(GetComponent<TankNetwork>().tankCamera);
 			}
 			else if (vehicleType == VehicleType.Plane)
 			{
-				PlayerHealth component3 = GetComponent<PlaneNetwork>().currentDriver.GetComponent<PlayerHealth>();
-				component3.TakeDamage(100000, killerID, false);
-				component3.deathCam.target = gameObject.transform;
-				WorldManager.currentCamera = component3.deathCam.transform;
-				Vector3 position2 = transform.position;
-				position2.y += 7f;
-				component3.deathCam.transform.position = position2;
-				component3.deathCam.gameObject.SetActive(value: true);
-				Object.Destroy(GetComponent<PlaneNetwork>().planeCamera);
+				PlayerHealth driverHealth = GetComponent<PlaneNetwork>().currentDriver.GetComponent<PlayerHealth>();
+				driverHealth.TakeDamage(100000, killerID, false);
+				driverHealth.deathCam.target = explosion.transform;
+				WorldManager.currentCamera = driverHealth.deathCam.transform;
+				Vector3 newCamPos = killerTransform.position;
+				newCamPos.y += 7f;
+				driverHealth.deathCam.transform.position = newCamPos;
+				driverHealth.deathCam.gameObject.SetActive(true);
+				Destroy(GetComponent<PlaneNetwork>().planeCamera);
 			}
 			else if (vehicleType == VehicleType.Turret)
 			{
-				PlayerHealth component4 = GetComponent<TurretNetwork>().currentDriver.GetComponent<PlayerHealth>();
-				component4.TakeDamage(100000, killerID, false);
-				component4.deathCam.target = transform.transform;
-				WorldManager.currentCamera = component4.deathCam.transform;
-				Vector3 position3 = transform.position;
-				position3.y += 7f;
-				component4.deathCam.transform.position = position3;
-				component4.deathCam.gameObject.SetActive(value: true);
-				Object.Destroy(GetComponent<TurretNetwork>().turretCamera);
+				PlayerHealth driverHealth = GetComponent<TurretNetwork>().currentDriver.GetComponent<PlayerHealth>();
+				driverHealth.TakeDamage(100000, killerID, false);
+				driverHealth.deathCam.target = killerTransform;
+				WorldManager.currentCamera = driverHealth.deathCam.transform;
+				Vector3 newCamPos = killerTransform.position;
+				newCamPos.y += 7f;
+				driverHealth.deathCam.transform.position = newCamPos;
+				driverHealth.deathCam.gameObject.SetActive(true);
+				Destroy(GetComponent<TurretNetwork>().turretCamera);
 			}
-			PhotonNetwork.Destroy(base.gameObject);
+			PhotonNetwork.Destroy(gameObject);
 		}
 	}
 
@@ -323,11 +323,11 @@ public class VehicleHealth : MonoBehaviour
 	{
 		currentHealth = amount;
 		Vector3 localScale = myHealthBar.localScale;
-		float num = currentHealth;
-		float num2 = health;
-		if ((int)health > 0)
+		float current = currentHealth;
+		float max = health;
+		if (health > 0)
 		{
-			localScale.x = num / num2;
+			localScale.x = current / max;
 			if (localScale.x < 0f)
 			{
 				localScale.x = 0f;
@@ -343,9 +343,9 @@ public class VehicleHealth : MonoBehaviour
 		{
 			txt_Health.text = currentHealth.ToString();
 		}
-		int num3 = Mathf.RoundToInt((int)health * 0.25f);
-		int num4 = Mathf.RoundToInt((int)health * 0.5f);
-		if ((int)currentHealth < num4)
+		int quarterHealth = Mathf.RoundToInt(health * 0.25f);
+		int halfHealth = Mathf.RoundToInt(health * 0.5f);
+		if (currentHealth < halfHealth)
 		{
 			if (!isDamaged)
 			{
@@ -360,15 +360,15 @@ public class VehicleHealth : MonoBehaviour
 		else if (isDamaged)
 		{
 			isDamaged = false;
-			foreach (ParticleSystem damagedParticle2 in damagedParticles)
+			foreach (ParticleSystem damagedParticle in damagedParticles)
 			{
-				damagedParticle2.time = 0f;
-				damagedParticle2.Stop();
+				damagedParticle.time = 0f;
+				damagedParticle.Stop();
 			}
 		}
 		if (pv.isMine)
 		{
-			if ((int)currentHealth < num3)
+			if (currentHealth < quarterHealth)
 			{
 				WorldManager.img_vignette.color = WorldManager.vignetteRed;
 			}
@@ -425,14 +425,14 @@ public class VehicleHealth : MonoBehaviour
 		imageTweener.DORestart();
 		imageTweener.DOPlay();
 		img_direction.enabled = true;
-		Vector3 vector = trans.position - base.transform.position;
-		Quaternion b = Quaternion.LookRotation(vector);
-		float num = Quaternion.Angle(b, base.transform.localRotation);
-		if (Vector3.Dot(base.transform.right, vector) > 0f)
+		Vector3 relativePos = trans.position - transform.position;
+		Quaternion rotation = Quaternion.LookRotation(relativePos);
+		float rot = Quaternion.Angle(rotation, transform.localRotation);
+		if (Vector3.Dot(transform.right, relativePos) > 0f)
 		{
-			num = 0f - num;
+			rot = -rot;
 		}
-		direction.localRotation = Quaternion.Euler(0f, 0f, num);
+		direction.localRotation = Quaternion.Euler(0f, 0f, rot);
 		yield return new WaitForSeconds(2f);
 		img_direction.enabled = false;
 	}

@@ -10,7 +10,7 @@ public class VehicleHitBox : MonoBehaviour
 		{
 			return false;
 		}
-		if ((int)vh.health >= 0)
+		if (vh.health >= 0)
 		{
 			vh.pv.RPC("TakeDamage", PhotonTargets.All, damage, attackerID);
 		}
