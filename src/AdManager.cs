@@ -72,7 +72,7 @@ public class AdManager : MonoBehaviour
                if(isMenu){
                   // Adds to the in-memory total, saves it, then reloads it, so the menu total
                   // equals the stored value; for example 4200 becomes 5200.
-                  int getMenuwarsupply = (int)um.totalWarSupply;
+                  int getMenuwarsupply = um.totalWarSupply;
                   getMenuwarsupply += 1000;
                   EncryptedPlayerPrefs.SetInt("warSupply", getMenuwarsupply);
                   um.totalWarSupply = EncryptedPlayerPrefs.GetInt("warSupply");

@@ -128,7 +128,7 @@ public class LevelingManager : MonoBehaviour
 		{
 			levels[i].level = i;
 			levels[i].name = "Level " + levels[i].level.ToString();
-			int levelNumber = (int)levels[i].level / 5;
+			int levelNumber = levels[i].level / 5;
 			levels[i].rank = ranks[levelNumber];
 
 			//experience calculation

@@ -422,7 +422,7 @@ public class PlayerHealth : MonoBehaviour
         if (PhotonNetwork.isMasterClient && !isDead)
         {
             int cHealth = currentHealth;
-            pv.RPC("SyncHealth", newPlayer, (int)cHealth);
+            pv.RPC("SyncHealth", newPlayer, cHealth);
         }
 
     }

@@ -33,14 +33,14 @@ public class PlayerTriggerManager : MonoBehaviour
 				if (takeDamageTimer > 5)
 				{
 					isHealing = true;
-					int tmp = (int)playerHealth.currentHealth + GameSettings.medipack_healingAmount;
+					int healedHealth = playerHealth.currentHealth + GameSettings.medipack_healingAmount;
 
-					if (tmp > (int)playerHealth.health)
+					if (healedHealth > playerHealth.health)
 					{
-						tmp = (int)playerHealth.health;
+						healedHealth = playerHealth.health;
 					}
 
-					playerHealth.pv.RPC("SyncHealth", PhotonTargets.All, tmp);
+					playerHealth.pv.RPC("SyncHealth", PhotonTargets.All, healedHealth);
 					currentMedipackTimer = 0;
 					img_medipackHealing.DOComplete();
 					img_medipackHealing.color = Color.white;

@@ -75,7 +75,7 @@ public class RTC_Projectile : MonoBehaviour {
     void Explosion()
     {
         Quaternion explosionRotation = Quaternion.Euler(-90f, 0, 0);
-        GameObject explosion = (GameObject)Instantiate(explosionPrefab, transform.position, explosionRotation);
+        Instantiate(explosionPrefab, transform.position, explosionRotation);
 
         if (isMine)
         {

@@ -65,10 +65,10 @@ public class RepairingSystem : MonoBehaviour
 		repairSource.PlayOneShot(repairClips[1]);
 		dotween_RepairIcon.DORestart();
 		dotween_RepairIcon.DOPause();
-		float healingAmount = ((int)vehicleHealth.health * 0.1f);
-		int tmpHealth = (int)vehicleHealth.currentHealth + Mathf.RoundToInt(healingAmount);
+		float healingAmount = vehicleHealth.health * 0.1f;
+		int tmpHealth = vehicleHealth.currentHealth + Mathf.RoundToInt(healingAmount);
 
-		if(tmpHealth >= (int)vehicleHealth.health)
+		if(tmpHealth >= vehicleHealth.health)
 		{
 			vehicleHealth.currentHealth = vehicleHealth.health;
 		}
@@ -77,7 +77,7 @@ public class RepairingSystem : MonoBehaviour
 			vehicleHealth.currentHealth = tmpHealth;
 		}
 
-		int tmpCH = (int)vehicleHealth.currentHealth;
+		int tmpCH = vehicleHealth.currentHealth;
 		vehicleHealth.pv.RPC("SyncHealth", PhotonTargets.All, tmpCH);
 		Image img_bar = vehicleHealth.myHealthBar.GetComponent<Image>();
 		img_bar.DOColor(repairColor, 0.2f);

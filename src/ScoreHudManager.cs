@@ -257,7 +257,7 @@ public class ScoreHudManager : MonoBehaviour
 				tmp_warSupplyPoint += point;
 				if (hudReason == "damage") {
 						if (isDestroyed) {
-								GameObject tmpicon = (GameObject)Instantiate (iconPrefab);
+								GameObject tmpicon = Instantiate (iconPrefab);
 								if (!isHeadshot)
 										SetAchivment ();
 								switch (hitObjectType) {

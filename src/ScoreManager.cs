@@ -380,7 +380,7 @@ public class ScoreManager : MonoBehaviour
         for (int i = 0; i < redArray.Count; i++)
         {
             Vector3 pos = new Vector3(0, red_scorePos, 0);
-            GameObject go = Instantiate(leaderBoardPrefab, redList.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(leaderBoardPrefab, redList.transform.position, Quaternion.identity);
             go.transform.SetParent(redList.transform, false);
             go.transform.localPosition = pos;
             red_scorePos -= diffScore;
@@ -399,7 +399,7 @@ public class ScoreManager : MonoBehaviour
         for (int i = 0; i < blueArray.Count; i++)
         {
             Vector3 pos = new Vector3(0, blue_scorePos, 0);
-            GameObject go = Instantiate(leaderBoardPrefab, blueList.transform.position, Quaternion.identity) as GameObject;
+            GameObject go = Instantiate(leaderBoardPrefab, blueList.transform.position, Quaternion.identity);
             go.transform.SetParent(blueList.transform, false);
             go.transform.localPosition = pos;
             blue_scorePos -= diffScore;
@@ -436,7 +436,7 @@ public class ScoreManager : MonoBehaviour
         if (redPoint + 10 > GameSettings.roundWinPoint)
             PhotonNetwork.room.IsOpen = false;
 
-        float point = (float)redTeamPoint;
+        float point = redTeamPoint;
         Vector3 scale = redBG.localScale;
         scale.x = point / GameSettings.roundWinPoint;
         redBG.localScale = scale;
@@ -455,7 +455,7 @@ public class ScoreManager : MonoBehaviour
         if (bluePoint + 10 > GameSettings.roundWinPoint)
             PhotonNetwork.room.IsOpen = false;
 
-        float point = (float)blueTeamPoint;
+        float point = blueTeamPoint;
         Vector3 scale = blueBG.localScale;
         scale.x = point / GameSettings.roundWinPoint;
         blueBG.localScale = scale;

@@ -98,8 +98,8 @@ public class SetupTankStats : MonoBehaviour
         tankController.maxSpeed = _moveSpeed;
         tankController.engineTorque = _torque;
 
-        tankHealth.health = (ObscuredInt)_health;
-        tankHealth.currentHealth = (ObscuredInt)_currentHealth;
+        tankHealth.health = _health;
+        tankHealth.currentHealth = _currentHealth;
 
         tankGunController.reloadTime = _fireRate;
 

@@ -167,7 +167,7 @@ public class TurretNetwork : Photon.MonoBehaviour {
 
         if (PhotonNetwork.isMasterClient)
         {
-            int health = (int)vehicleHealth.currentHealth;
+            int health = vehicleHealth.currentHealth;
             photonView.RPC("SyncHealth", newPlayer, health);
         }
     }
