@@ -17,9 +17,6 @@ public class KillNotify : MonoBehaviour
 
     public void SetNotify(KillingNotifications.KillNotification notify)
 	{
-		 string k = string.Empty;
-		 string d = string.Empty;
-
 		// Any team value other than "Red Force" takes the else branch, which swaps the two team
 		// colors.
 		if(notify.killerTeam == "Red Force")
@@ -28,28 +25,22 @@ public class KillNotify : MonoBehaviour
 			// killer name gets myColor.
 			if(notify.killerName == PhotonNetwork.player.NickName)
 			{
-				k =  myColor + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = myColor + notify.killerName  + "</color>";
 
-				d =  blueColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = blueColor + notify.deathPlayer + "</color>";
 
 			}
 			else if(notify.deathPlayer == PhotonNetwork.player.NickName)
 			{
-				k = redColor + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = redColor + notify.killerName  + "</color>";
 
-				d = myColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = myColor + notify.deathPlayer + "</color>";
 			}
 			else
 			{
-				k =  redColor + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = redColor + notify.killerName  + "</color>";
 
-				d =  blueColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = blueColor + notify.deathPlayer + "</color>";
 
 		
 			}
@@ -58,27 +49,21 @@ public class KillNotify : MonoBehaviour
 		{
 			if(notify.killerName == PhotonNetwork.player.NickName)
 			{
-				k = myColor + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = myColor + notify.killerName  + "</color>";
 
-				d =  redColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = redColor + notify.deathPlayer + "</color>";
 			}
 			else if(notify.deathPlayer == PhotonNetwork.player.NickName)
 			{
-				k = blueColor  + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = blueColor  + notify.killerName  + "</color>";
 
-				d = myColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = myColor + notify.deathPlayer + "</color>";
 			}
 			else
 			{
-				k = blueColor + notify.killerName  + "</color>";
-				txt_killerName.text = k;
+				txt_killerName.text = blueColor + notify.killerName  + "</color>";
 
-				d = redColor + notify.deathPlayer + "</color>";
-				txt_killedName.text = d;
+				txt_killedName.text = redColor + notify.deathPlayer + "</color>";
 
 
 			}

@@ -266,8 +266,7 @@ public class MenuManager : MonoBehaviour
         if (!PhotonNetwork.connected) return;
 
         connectingBG.SetActive(false);
-        string name = if_playerName.text;
-        PhotonNetwork.player.NickName = name;
+        PhotonNetwork.player.NickName = if_playerName.text;
 
         if (map1available && map2available) PhotonNetwork.JoinRandomRoom();
         else

@@ -107,8 +107,7 @@ public class PlayerNetwork : Photon.MonoBehaviour
             shoulderTrans.LookAt(tempAimPos);
         }
 
-        Vector3 temppos = rightShoulder.TransformPoint(Vector3.zero);
-        rsp.transform.position = temppos;
+        rsp.transform.position = rightShoulder.TransformPoint(Vector3.zero);
         rsp.transform.parent = transform;
         shoulderTrans.position = rsp.transform.position;
     }

@@ -76,8 +76,7 @@ public class ReadDataManager : MonoBehaviour
                 yield break;
 
             string strData = www.text;
-            string[] urls = new string[3];
-            urls = strData.Split('\n');
+            string[] urls = strData.Split('\n');
 
             GameSettings.link_android = urls[0];
             GameSettings.link_ios = urls[1];

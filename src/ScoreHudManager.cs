@@ -147,8 +147,7 @@ public class ScoreHudManager : MonoBehaviour
 		txt_MenuWarsupply.text = PlayerPrefs.GetInt ("warSupply").ToString ();
 
 		icons = new List<GameObject>();
-		string s_hintScore = GameSettings.roundWinPoint.ToString () + " SCORE TO WIN";
-		this.txt_HintScore.text = s_hintScore;
+		this.txt_HintScore.text = GameSettings.roundWinPoint.ToString () + " SCORE TO WIN";
 	}
 
 	void Update ()
@@ -286,8 +285,7 @@ public class ScoreHudManager : MonoBehaviour
 								}
 
 								isFading = false;
-								Image img2 = tmpicon.GetComponent<Image> ();
-								img2.DOFade (1f, 0.5f);
+								tmpicon.GetComponent<Image> ().DOFade (1f, 0.5f);
 								tmpicon.transform.SetParent (cont_killIcons.transform, false);
 
 								icons.Add (tmpicon);
