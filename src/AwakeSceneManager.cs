@@ -186,10 +186,10 @@ public class AwakeSceneManager : MonoBehaviour
     {
         // Lowercases the text and tests each blocked fragment as a substring, so a match anywhere
         // inside the name counts, not just whole words.
-        string text1 = text.ToLower();
+        string lowerText = text.ToLower();
 
-        if (text1.Contains("fuck") || text1.Contains("sex") || text1.Contains("porn") || text1.Contains("bitch") || text1.Contains("ass") || text1.Contains("dick") || text1.Contains("anal") || text1.Contains("vagina")
-            || text1.Contains("p0rn") || text1.Contains("4ss") || text1.Contains("4n4l") || text1.Contains("bastard") || text1.Contains("cunt") || text1.Contains("shit") || text1.Contains("fvcker") || text1.Contains("f4cker"))
+        if (lowerText.Contains("fuck") || lowerText.Contains("sex") || lowerText.Contains("porn") || lowerText.Contains("bitch") || lowerText.Contains("ass") || lowerText.Contains("dick") || lowerText.Contains("anal") || lowerText.Contains("vagina")
+            || lowerText.Contains("p0rn") || lowerText.Contains("4ss") || lowerText.Contains("4n4l") || lowerText.Contains("bastard") || lowerText.Contains("cunt") || lowerText.Contains("shit") || lowerText.Contains("fvcker") || lowerText.Contains("f4cker"))
         {
             return true;
         }

@@ -46,8 +46,8 @@ public class KillingNotifications : MonoBehaviour
 
 	void ShowKiller()
 	{
-		// Despite its name, xAxis is the y position. Rows land at 50, 10 and -30.
-		float xAxis = 50;
+		// Rows land at 50, 10 and -30.
+		float yPosition = 50;
 		float yStep = 40;
 
 		// Trimming happens after every add, so the list never holds more than three entries after
@@ -68,11 +68,11 @@ public class KillingNotifications : MonoBehaviour
 		for (int i = 0; i < notifications.Count; i++)
 		{
 		
-			Vector3 vec = new Vector3(0, xAxis, 0);
+			Vector3 vec = new Vector3(0, yPosition, 0);
 			GameObject g = Instantiate(prefab_KillNotify, notifyParent.position, Quaternion.identity);
 			g.transform.SetParent(notifyParent.transform, false);
 			g.transform.localPosition = vec;
-			xAxis -= yStep;
+			yPosition -= yStep;
 			notifyObjects.Add(g);
 			g.GetComponent<KillNotify>().SetNotify(notifications[i]);
 		}

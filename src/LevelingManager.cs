@@ -66,23 +66,23 @@ public class LevelingManager : MonoBehaviour
 	public void AddExperience(int amount)
 	{	
 		currentExperience += amount;
-		int nextLevel = 0;
+		int gainedLevels = 0;
 
-		while(currentLevel.level + nextLevel < levels.Count - 1 && currentExperience >= levels[currentLevel.level + nextLevel].needExpForNext)
+		while(currentLevel.level + gainedLevels < levels.Count - 1 && currentExperience >= levels[currentLevel.level + gainedLevels].needExpForNext)
 		{
-			currentExperience -= levels[currentLevel.level + nextLevel].needExpForNext;
-			nextLevel++;
+			currentExperience -= levels[currentLevel.level + gainedLevels].needExpForNext;
+			gainedLevels++;
 		}
-		if(nextLevel > 0)
+		if(gainedLevels > 0)
 		{
-			LevelUP(nextLevel);
+			LevelUP(gainedLevels);
 		}
 		EncryptedPlayerPrefs.SetInt("experience", currentExperience);
 	}
 
-	void LevelUP(int nextLevel)
+	void LevelUP(int gainedLevels)
 	{
-		int newLevel = currentLevel.level + nextLevel;
+		int newLevel = currentLevel.level + gainedLevels;
 		SetupLevel(newLevel);
 		PhotonNetwork.player.SetScore(newLevel, "level");
 		levelScreen.SetActive(true);
@@ -122,7 +122,7 @@ public class LevelingManager : MonoBehaviour
 
 	void CalculateLevelInfos()
 	{
-		int secondDigit = 1000;
+		int expFactor = 1000;
 		//level calculation
 		for (int i = 1; i < levels.Count; i++) 
 		{
@@ -132,7 +132,7 @@ public class LevelingManager : MonoBehaviour
 			levels[i].rank = ranks[levelNumber];
 
 			//experience calculation
-			float result = (secondDigit * i * i)/500 + 100;
+			float result = (expFactor * i * i)/500 + 100;
 			levels[i].needExpForNext = Mathf.RoundToInt(result);
 		}
 	}

@@ -328,10 +328,10 @@ public class MenuManager : MonoBehaviour
 
     void SetMaps()
     {
-        int q = EncryptedPlayerPrefs.GetInt("isMap1active");
-        int w = EncryptedPlayerPrefs.GetInt("isMap2active");
-        CheckActivityMap1(q);
-        CheckActivityMap2(w);
+        int map1Active = EncryptedPlayerPrefs.GetInt("isMap1active");
+        int map2Active = EncryptedPlayerPrefs.GetInt("isMap2active");
+        CheckActivityMap1(map1Active);
+        CheckActivityMap2(map2Active);
     }
 
     void CheckActivityMap1(int m1)

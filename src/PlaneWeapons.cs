@@ -265,13 +265,13 @@ public class PlaneWeapons : MonoBehaviour {
     {
         Collider[] cols = Physics.OverlapSphere(hitPoint, GameSettings.plane_bullet_explode_range);
         bool isHit = false;
-        bool previousSFX = true;
+        bool playMetalHitSound = true;
         foreach (Collider c in cols)
         {
             if (c.tag == "BombHitbox")
             {
                 isHit |= !c.GetComponent<SoldierHitBox>().TakeDamageFromSoldier(mg_damage, pv.viewID,true);
-                previousSFX = false;
+                playMetalHitSound = false;
             }
             else if (c.tag == "Tank")
             {
@@ -289,7 +289,7 @@ public class PlaneWeapons : MonoBehaviour {
 
         if (isHit)
         {
-            if (previousSFX)
+            if (playMetalHitSound)
             {
                 StopCoroutine("HitSfx");
                 StartCoroutine("HitSfx");

@@ -109,13 +109,13 @@ public class PlayerHealth : MonoBehaviour
 
         currentHealth = currentHealth - amount;
         Vector3 tempScale = myHealthBar.localScale;
-        float temp = currentHealth;
-        float temp2 = health;
+        float current = currentHealth;
+        float max = health;
 
         // Healthbar scaling
         if (health > 0)
         {
-            tempScale.x = (temp / temp2);
+            tempScale.x = (current / max);
             if (tempScale.x < 0)
                 tempScale.x = 0;
 
@@ -237,11 +237,11 @@ public class PlayerHealth : MonoBehaviour
 
         currentHealth = 0;
         Vector3 tempScale = myHealthBar.localScale;
-        float temp = currentHealth;
-        float temp2 = health;
+        float current = currentHealth;
+        float max = health;
 
         // Healthbar scaling
-        tempScale.x = (temp / temp2);
+        tempScale.x = (current / max);
         if (tempScale.x < 0)
             tempScale.x = 0;
 
@@ -379,13 +379,13 @@ public class PlayerHealth : MonoBehaviour
 
         currentHealth = amount;
         Vector3 tempScale = myHealthBar.localScale;
-        float temp = currentHealth;
-        float temp2 = health;
+        float current = currentHealth;
+        float max = health;
 
         // Healthbar scaling
         if (health > 0)
         {
-            tempScale.x = (temp / temp2);
+            tempScale.x = (current / max);
             if (tempScale.x < 0)
                 tempScale.x = 0;
         }

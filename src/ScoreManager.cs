@@ -136,14 +136,14 @@ public class ScoreManager : MonoBehaviour
     {
         currentTimer = time;
 
-        float ceilMinute = Mathf.Floor(currentTimer / 60);
+        float minute = Mathf.Floor(currentTimer / 60);
         float second = Mathf.RoundToInt(currentTimer % 60);
 
-        string minString = ceilMinute.ToString();
+        string minString = minute.ToString();
         string secString = second.ToString();
 
-        if (ceilMinute < 10)
-            minString = "0" + ceilMinute.ToString();
+        if (minute < 10)
+            minString = "0" + minute.ToString();
 
         if (second < 10)
             secString = "0" + Mathf.RoundToInt(second);
@@ -219,9 +219,9 @@ public class ScoreManager : MonoBehaviour
         txt_resultTargetRank.text = "RANK " + LM.levels[Mathf.Min(LM.currentLevel.level + 1, LM.levels.Count - 1)].level.ToString();
         // Progressbar
         Vector3 experienceBarScale = rt_experienceBar.localScale;
-        float percentage = LM.currentExperience;
+        float experience = LM.currentExperience;
         float targetValue = LM.currentLevel.needExpForNext;
-        experienceBarScale.x = percentage / targetValue;
+        experienceBarScale.x = experience / targetValue;
         rt_experienceBar.localScale = experienceBarScale;
 
         int kills = PhotonNetwork.player.GetScore("kills");
