@@ -54,7 +54,7 @@ public class AchievementsManager : MonoBehaviour
         {
             // Only the presence of the key counts, not its value. For example, an entry with name
             // "Headhunter" and id 2 is complete once the key "Headhunter2" exists.
-            isCompleted = EncryptedPlayerPrefs.HasKey(name + id) ? true : false;
+            isCompleted = EncryptedPlayerPrefs.HasKey(name + id);
         }
         public void Complete()
         {

@@ -154,7 +154,7 @@ public class AwakeSceneManager : MonoBehaviour
 
         // The Done button appears only for names of at least four characters, after a name
         // containing a blocked word has been blanked.
-        btn_Done.SetActive(text.Length > 3 ? true : false);
+        btn_Done.SetActive(text.Length > 3);
     }
 
     public void act_PlayernameDone()

@@ -41,7 +41,7 @@ public class CharacterCustimization : MonoBehaviour
         _rndpuro = rndpuro;
         _rndbeard = rndbeard;
 
-        puro.SetActive(rndpuro <= 20 ? true : false);
+        puro.SetActive(rndpuro <= 20);
         if (rndbeard >= 0 && rndbeard < beards.Count)
         {
             beards[rndbeard].SetActive(true);

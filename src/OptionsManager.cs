@@ -146,7 +146,7 @@ public class OptionsManager : MonoBehaviour
 
         int targetFPS = EncryptedPlayerPrefs.GetInt("targetFPS");
 
-        img_target30FPS.enabled = (targetFPS == 30) ? true : false;
+        img_target30FPS.enabled = (targetFPS == 30);
         Application.targetFrameRate = targetFPS;
     }
 
@@ -159,7 +159,7 @@ public class OptionsManager : MonoBehaviour
 
         int postProcessing = EncryptedPlayerPrefs.GetInt("postProcessing");
 
-        img_postProcessing.enabled = (postProcessing == 1) ? true : false;
+        img_postProcessing.enabled = (postProcessing == 1);
 
         if(postProcessing == 1)
         {
@@ -200,7 +200,7 @@ public class OptionsManager : MonoBehaviour
         }
 
         EncryptedPlayerPrefs.SetInt("aircraftInvertY", value);
-        planeInvertYChange = (value == 1) ? true : false;
+        planeInvertYChange = (value == 1);
 
         img_checkAircraftInvertY.enabled = planeInvertYChange;
     }
@@ -214,7 +214,7 @@ public class OptionsManager : MonoBehaviour
 
         int value = EncryptedPlayerPrefs.GetInt("aircraftInvertY");
 
-        planeInvertYChange = (value == 1) ? true : false;
+        planeInvertYChange = (value == 1);
         img_checkAircraftInvertY.enabled = planeInvertYChange;
     }
 
