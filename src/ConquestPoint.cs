@@ -128,8 +128,7 @@ public class ConquestPoint : MonoBehaviour
 				{
 					if (PhotonNetwork.isMasterClient)
 					{
-						int redCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().redCaptureFlagScore;
-						scoreManagerPV.RPC("CaptureFlagRed", PhotonTargets.All, redCaptureFlagScore + 1);
+						scoreManagerPV.RPC("CaptureFlagRed", PhotonTargets.All, sm.redCaptureFlagScore + 1);
 					}
 					dm.deployAreas[deployAreaIndex].isCaptured = true;
 					dm.deployAreas[deployAreaIndex].capturedForce = dm.forces[0];
@@ -174,8 +173,7 @@ public class ConquestPoint : MonoBehaviour
 				{
 					if (PhotonNetwork.isMasterClient)
 					{
-						int blueCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().blueCaptureFlagScore;
-						scoreManagerPV.RPC("CaptureFlagBlue", PhotonTargets.All, blueCaptureFlagScore + 1);
+						scoreManagerPV.RPC("CaptureFlagBlue", PhotonTargets.All, sm.blueCaptureFlagScore + 1);
 					}
 					dm.deployAreas[deployAreaIndex].isCaptured = true;
 					dm.deployAreas[deployAreaIndex].capturedForce = dm.forces[1];
@@ -197,10 +195,8 @@ public class ConquestPoint : MonoBehaviour
 			scoreManagerPV.RPC("AddPointRedTeam", newPlayer, redPoint);
 			int bluePoint = sm.bluePoint;
 			scoreManagerPV.RPC("AddPointBlueTeam", newPlayer, bluePoint);
-			int redCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().redCaptureFlagScore;
-			scoreManagerPV.RPC("CaptureFlagRed", newPlayer, redCaptureFlagScore);
-			int blueCaptureFlagScore = dm.GetComponent<PhotonView>().GetComponent<ScoreManager>().blueCaptureFlagScore;
-			scoreManagerPV.RPC("CaptureFlagBlue", newPlayer, blueCaptureFlagScore);
+			scoreManagerPV.RPC("CaptureFlagRed", newPlayer, sm.redCaptureFlagScore);
+			scoreManagerPV.RPC("CaptureFlagBlue", newPlayer, sm.blueCaptureFlagScore);
 		}
 	}
 }
